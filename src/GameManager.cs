@@ -303,23 +303,7 @@ public class GameManager : EventPublisher
         string str2 = PlayerPrefs.GetString("SOM_DATA", string.Empty);
         if (str2.Length > 0)
         {
-            // Each entry is "x,y,z:", so the trailing colon yields a final empty string that the
-            // length check skips. A stored entry with fewer than three fields throws.
-            string[] somArray = str2.Split(':');
-
-            for (int i = 0; i < somArray.Length; i++)
-            {
-                string[] somInfo = somArray[i].Split(',');
-
-                if (somInfo[0].Length > 0)
-                {
-                    OneBasketSom somData = new OneBasketSom();
-                    somData.MakeBasketSom(int.Parse(somInfo[0]), somInfo[1], true);                    
-                    somData.SetDeltaRecoverTime(float.Parse(somInfo[2]));
-
-                    this.tplayer.BasketSom.Add(somData);
-                }
-            }
+            Load_SomData(str2);
         }
 
         // isEventOne must be set before this runs. Only the active event's key is kept and the
@@ -356,6 +340,30 @@ public class GameManager : EventPublisher
 
 
             PlayerPrefs.SetString("EVENT_ONE", string.Empty);
+        }
+    }
+
+    /// <summary>
+    /// Appends the soms of a SOM_DATA string to BasketSom.
+    /// </summary>
+    public void Load_SomData(string str2)
+    {
+        // Each entry is "x,y,z:", so the trailing colon yields a final empty string that the
+        // length check skips. A stored entry with fewer than three fields throws.
+        string[] somArray = str2.Split(':');
+
+        for (int i = 0; i < somArray.Length; i++)
+        {
+            string[] somInfo = somArray[i].Split(',');
+
+            if (somInfo[0].Length > 0)
+            {
+                OneBasketSom somData = new OneBasketSom();
+                somData.MakeBasketSom(int.Parse(somInfo[0]), somInfo[1], true);                    
+                somData.SetDeltaRecoverTime(float.Parse(somInfo[2]));
+
+                this.tplayer.BasketSom.Add(somData);
+            }
         }
     }
 }

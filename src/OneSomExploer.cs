@@ -202,7 +202,7 @@ public class OneSomExploer : MonoBehaviour
         }
     }
 
-    public void SetDoubleHP(bool _isApply)
+    public void SetDoubleHP(bool _isBuy)
     {
         CurrentHP = MaxHP = baseInfo.HP;
     }

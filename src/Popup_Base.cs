@@ -8,6 +8,7 @@ public class Popup_Base : MonoBehaviour, EventListener
 {
 	public delegate void Callback(int result);
 	protected Callback sz;
+	protected Callback CallbackClose { get { return sz; } }
 
 	public virtual void Awake()
 	{

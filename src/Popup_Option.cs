@@ -1,5 +1,7 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
 
 public class Popup_Option : Popup_Base
 {
@@ -131,8 +133,17 @@ public class Popup_Option : Popup_Base
 		GooglePlayServiceManager.Get().LoadFromCloud(cb, GooglePlayServiceManager.SAVE_TYPE.SOM_Data);
 	}
 
+	/// <summary>
+	/// Soms that came back from the cloud take the place of the basket's, and the scene shows them.
+	/// </summary>
 	public void LoadCloudData(string _data)
 	{
+		if (string.IsNullOrEmpty(_data))
+			return;
+
+		GameManager.Get().tplayer.BasketSom = new List<OneBasketSom>();
+		GameManager.Get().Load_SomData(_data);
+		SceneManager.LoadScene(Application.loadedLevelName);
 	}
 
 	public void ClickClose()

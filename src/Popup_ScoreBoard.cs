@@ -215,7 +215,7 @@ public class Popup_ScoreBoard : MonoBehaviour
         while (!UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideo") && deltaTime < 1.0f)
         {
             yield return new WaitForSeconds(0.5f);
-            deltaTime += Time.deltaTime;
+            deltaTime += 0.5f;
         }
 
         if (UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideo"))
@@ -237,7 +237,7 @@ public class Popup_ScoreBoard : MonoBehaviour
 
                 AdColony.Ads.RequestInterstitialAd(ZoneID, adOptions);
 
-                deltaTime += Time.deltaTime;
+                deltaTime += 0.5f;
 
                 yield return new WaitForSeconds(0.5f);
             }

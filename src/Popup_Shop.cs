@@ -252,7 +252,7 @@ public class Popup_shop : Popup_Base
 		while (!Advertisement.IsReady("rewardedVideo") && deltaTime < 1f)
 		{
 			yield return new WaitForSeconds(0.5f);
-			deltaTime += Time.deltaTime;
+			deltaTime += 0.5f;
 		}
 
 		if (Advertisement.IsReady("rewardedVideo"))
@@ -275,7 +275,7 @@ public class Popup_shop : Popup_Base
 
 				AdColony.Ads.RequestInterstitialAd(ZoneID, adOptions);
 
-				deltaTime += Time.deltaTime;
+				deltaTime += 0.5f;
 				yield return new WaitForSeconds(0.5f);
 			}
 

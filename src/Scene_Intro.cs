@@ -42,7 +42,7 @@ public class Scene_Intro : Scene_Base
         float dTime = 0;
         while (dTime < 1.3f)
         {
-            dTime += Time.deltaTime;
+            dTime += 0.05f;
             // Tenths of a second mod 4 step the dots every 0.1s; e.g. dTime 0.25 gives 2,
             // "Loading.". The loop ends after about 1.3s.
             if ((int)(dTime * 10) % 4 == 0)
