@@ -48,7 +48,7 @@ public static class Program
             {
                 case "wait": Run(Frames(words[1])); Print("waited " + words[1] + " s"); break;
                 case "away": Away(float.Parse(words[1])); break;
-                case "screen": Screen(); break;
+                case "screen": ShowScreen(); break;
                 case "send": SendCommand(words); break;
                 case "tap": Tap(words.Length > 1 ? ScreenPoint(Find(words[1])) : new Vector2(270, 480)); break;
                 case "drag": Drag(Find(words[1]), Find(words[2])); break;
@@ -157,12 +157,19 @@ public static class Program
         Print("picked " + choice);
     }
 
-    /// <summary>The scene, the music, what shows, and what the stand-ins noted since the last screen.</summary>
-    static void Screen()
+    static bool OnScreen(Camera camera, GameObject go)
     {
+        Vector3 p = camera.WorldToScreenPoint(go.transform.position);
+        return p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height;
+    }
+
+    /// <summary>The scene, the music, what shows, and what the stand-ins noted since the last screen.</summary>
+    static void ShowScreen()
+    {
+        Camera camera = Camera.main;
         Print("scene: " + Application.loadedLevelName);
         Print("music: " + (AudioController.music ?? "none") + " " + string.Join(" ", AudioController.categoryVolumes.Select(p => p.Key + "=" + p.Value)));
-        foreach (GameObject go in UnityPlayer.All().Where(g => g.activeInHierarchy))
+        foreach (GameObject go in UnityPlayer.All().Where(g => g.activeInHierarchy && OnScreen(camera, g)))
         {
             foreach (UILabel label in go.GetComponents<UILabel>()) Print(go.name + ": " + label.text);
             foreach (UISprite sprite in go.GetComponents<UISprite>()) Print(go.name + " [" + sprite.spriteName + "]");

@@ -213,11 +213,10 @@ public static class Scenes
         explore.popup_score = score;
     }
 
-    /// <summary>A pool's template: inactive, as the pool keeps what it has not popped.</summary>
+    /// <summary>A pool's template; the pool keeps its clones where the som never flies.</summary>
     static UISprite Pooled(string spriteName)
     {
         GameObject go = Make.Prefab(Make.Child(null, spriteName));
-        go.SetActive(false);
         UISprite sprite = go.AddComponent<UISprite>();
         sprite.spriteName = spriteName;
         return sprite;

@@ -262,8 +262,8 @@ public class GameManager : EventPublisher
     #endregion
 
     /// <summary>
-    /// Expects BasketSom to be empty, because saved soms are appended. Fields not listed here, such
-    /// as Language, keep their current values.
+    /// Expects BasketSom to be empty, because saved soms are appended. Fields not listed here keep
+    /// their current values.
     /// </summary>
     public void Load_UserData()
     {
@@ -296,6 +296,7 @@ public class GameManager : EventPublisher
             this.tplayer.treeSomCount = _tmpTPlayer.treeSomCount;
             this.tplayer.FreeAdCount = _tmpTPlayer.FreeAdCount;
             this.tplayer.tutorial = _tmpTPlayer.tutorial;
+            this.tplayer.Language = _tmpTPlayer.Language;
 
             this.tplayer.myBookInfo = _tmpTPlayer.myBookInfo;
         }

@@ -1,11 +1,29 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.Json;
 
 /// <summary>Runs the host as a user would, with a folder of its own for the saved data.</summary>
 public class HostRun
 {
     public readonly string Folder = Directory.CreateTempSubdirectory("som-host-").FullName;
+    readonly Dictionary<string, string> seeded = new Dictionary<string, string>();
+
+    string PrefsFile => Path.Combine(Folder, "PlayerPrefs.json");
+
+    /// <summary>A saved game, as an earlier run would leave it.</summary>
+    public HostRun Seed(string key, string value)
+    {
+        seeded[key] = value;
+        File.WriteAllText(PrefsFile, JsonSerializer.Serialize(seeded));
+        return this;
+    }
+
+    /// <summary>What the run saved.</summary>
+    public string Saved(string key) =>
+        JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(PrefsFile)).GetValueOrDefault(key);
 
     /// <summary>Types the commands, one a line, and returns all the host printed.</summary>
     public string Run(params string[] commands)
@@ -23,4 +41,9 @@ public class HostRun
         host.WaitForExit();
         return output;
     }
+
+    /// <summary>Each screen the run printed, in order.</summary>
+    public static string[] Screens(string output) => output.Split("scene: ").Skip(1).ToArray();
+
+    public static int Count(string text, string part) => text.Split(part).Length - 1;
 }
