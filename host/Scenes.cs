@@ -79,6 +79,7 @@ public static class Scenes
         basket.obj_getNewSom = Make.Sprite(anchor, "obj_getNewSom", "new", 500, 80).gameObject;
         basket.obj_madeSom = Make.Sprite(anchor, "obj_madeSom", "made_som", 60, 80).gameObject;
         basket.label_madeSom = Make.Label(basket.obj_madeSom, "label_madeSom");
+        basket.obj_madeSom.SetActive(false);
         basket.obj_sunshine1 = Make.Sprite(anchor, "1", "sunshine", 100, 900).gameObject;
         basket.obj_sunshine2 = Make.Sprite(anchor, "2", "sunshine", 270, 900).gameObject;
         basket.obj_sunshine3 = Make.Sprite(anchor, "3", "sunshine", 440, 900).gameObject;
