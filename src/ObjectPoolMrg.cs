@@ -149,7 +149,7 @@ public class ObjectPoolMrg : MonoBehaviour
 		_obj.transform.localPosition = Vector3.zero;
         
         if (_type == TYPE.BRICK) {
-            UISprite sprite = _obj.GetComponentInChildren<UISprite>();
+            UISprite sprite = _obj.GetComponentInChildren<UISprite>(true);
             sprite.MakePixelPerfect();
             sprite.type = UIBasicSprite.Type.Tiled;
             sprite.GetComponent<Cell_Brick>().isMove = false;

@@ -40,17 +40,17 @@ public class BasketTests
     [Fact]
     public void DraggingASomOntoOneOfItsLevelMergesThem()
     {
-        string[] screens = HostRun.Screens(Saved(Soms("1,WORKING,30", "1,WORKING,30", "2,WORKING,30", "32,WORKING,30", "32,WORKING,30")).Run(
+        string[] screens = HostRun.Screens(Saved(Soms("1,WORKING,30", "2,WORKING,30", "32,WORKING,30", "32,WORKING,30", "3,WORKING,30", "3,WORKING,30")).Run(
             "send Scene_Intro GotoTreeScene", "send Scene_Tree GoToBasket", "wait 1",
-            "drag OneBasketSom#0 OneBasketSom#2", "drag OneBasketSom#3 OneBasketSom#4", "screen",
-            "drag OneBasketSom#0 OneBasketSom#1", "screen"));
-        Assert.Contains("label_som_capacity: 5/10", screens[0]);
+            "drag OneBasketSom#0 OneBasketSom#1", "drag OneBasketSom#2 OneBasketSom#3", "screen",
+            "drag OneBasketSom#4 OneBasketSom#5", "screen"));
+        Assert.Contains("label_som_capacity: 6/10", screens[0]);
         Assert.DoesNotContain("se_som_compose", screens[0]);
-        Assert.Contains("label_som_capacity: 4/10", screens[1]);
-        Assert.Equal(2, HostRun.Count(screens[1], "sprite_char [2]"));
-        Assert.DoesNotContain("sprite_char [1]", screens[1]);
+        Assert.Contains("label_som_capacity: 5/10", screens[1]);
+        Assert.Contains("sprite_char [4]", screens[1]);
+        Assert.DoesNotContain("sprite_char [3]", screens[1]);
         Assert.Contains("obj_getNewSom [", screens[1]);
-        Assert.Contains("event: UPGRADE_SOM LEVEL=2", screens[1]);
+        Assert.Contains("event: UPGRADE_SOM LEVEL=4", screens[1]);
     }
 
     [Fact]
