@@ -116,6 +116,7 @@ public static class Popups
             item.obj_button = Make.Sprite(item.gameObject, prefix + i + "_button", "btn_buy", 150, 0).gameObject;
             item.label_price = Make.Label(item.obj_button, prefix + i + "_price");
             item.obj_max = Make.Sprite(item.gameObject, prefix + i + "_max", "max", 150, 0).gameObject;
+            item.obj_max.SetActive(false);
             items[i] = item;
         }
         return items;

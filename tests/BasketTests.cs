@@ -28,8 +28,8 @@ public class BasketTests
     [Fact]
     public void WorkingSomsEarnTheirCoinEachPoopTime()
     {
-        // POOPSPEED level 6 takes 25% off a level-1 som's 5 s: one coin of 2 every 3.75 s.
-        string[] screens = HostRun.Screens(Saved(Soms("1,WORKING,30"), "{\"totalmadesom\":10,\"tutorial\":3,\"poopspeed\":6}").Run(
+        // POOPSPEED level 5 takes 25% off a level-1 som's 5 s: one coin of 2 every 3.75 s.
+        string[] screens = HostRun.Screens(Saved(Soms("1,WORKING,30"), "{\"totalmadesom\":10,\"tutorial\":3,\"poopspeed\":5}").Run(
             "send Scene_Intro GotoTreeScene", "wait 4", "send Scene_Tree GoToBasket", "wait 0.1", "screen", "wait 4", "screen"));
         Assert.Contains("label_gold: 2", screens[0]);
         Assert.Contains("label_gold: 4", screens[1]);
