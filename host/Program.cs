@@ -172,7 +172,7 @@ public static class Program
         foreach (GameObject go in UnityPlayer.All().Where(g => g.activeInHierarchy && OnScreen(camera, g)))
         {
             foreach (UILabel label in go.GetComponents<UILabel>()) Print(go.name + ": " + label.text);
-            foreach (UISprite sprite in go.GetComponents<UISprite>()) Print(go.name + " [" + sprite.spriteName + "]");
+            foreach (UISprite sprite in go.GetComponents<UISprite>()) Print(go.name + " [" + sprite.spriteName + "]" + (sprite.alpha < 1 ? " alpha " + sprite.alpha.ToString("0.##") : ""));
             foreach (SpriteRenderer tint in go.GetComponents<SpriteRenderer>()) Print(go.name + " tint " + tint.color);
         }
         Print("popups: " + string.Join(" ", UnityPlayer.All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Popup_Base>()).Select(p => p.GetType().Name)));
