@@ -5,8 +5,7 @@ public class BasketTests
 {
     static string Soms(params string[] soms) => string.Concat(soms.Select(s => s + ":"));
 
-    static HostRun Saved(string soms, string user = "{\"totalmadesom\":10,\"tutorial\":3}") =>
-        new HostRun().Seed("USER_DATA", user).Seed("SOM_DATA", soms);
+    static HostRun Saved(string soms, string user = "{\"totalmadesom\":10,\"tutorial\":3}") => HostRun.SavedGame(user, soms);
 
     [Fact]
     public void BasketShowsEachSavedSomAndARecoveringOneGoesBackToWork()
@@ -37,13 +36,17 @@ public class BasketTests
         Assert.Contains("se_gold_farming", screens[1]);
     }
 
+    /// <summary>
+    /// Soms stand where chance puts them, and two that already touch meet no more: before each merging
+    /// drag, the dragged som first visits a som of another level.
+    /// </summary>
     [Fact]
     public void DraggingASomOntoOneOfItsLevelMergesThem()
     {
         string[] screens = HostRun.Screens(Saved(Soms("1,WORKING,30", "2,WORKING,30", "32,WORKING,30", "32,WORKING,30", "3,WORKING,30", "3,WORKING,30")).Run(
             "send Scene_Intro GotoTreeScene", "send Scene_Tree GoToBasket", "wait 1",
             "drag OneBasketSom#0 OneBasketSom#1", "drag OneBasketSom#2 OneBasketSom#3", "screen",
-            "drag OneBasketSom#4 OneBasketSom#5", "screen"));
+            "drag OneBasketSom#4 OneBasketSom#0", "drag OneBasketSom#4 OneBasketSom#5", "screen"));
         Assert.Contains("label_som_capacity: 6/10", screens[0]);
         Assert.DoesNotContain("se_som_compose", screens[0]);
         Assert.Contains("label_som_capacity: 5/10", screens[1]);
@@ -90,11 +93,11 @@ public class BasketTests
     [Fact]
     public void EscapeKeepsTheSomsSavesAndGoesBackToTheTree()
     {
-        HostRun host = Saved(Soms("1,WORKING,30", "1,WORKING,30"));
+        HostRun host = Saved(Soms("1,WORKING,30", "1,WORKING,30", "5,WORKING,30"));
         string[] screens = HostRun.Screens(host.Run("send Scene_Intro GotoTreeScene", "send Scene_Tree GoToBasket", "wait 1",
-            "drag OneBasketSom#0 OneBasketSom#1", "key escape", "wait 1", "screen"));
+            "drag OneBasketSom#0 OneBasketSom#2", "drag OneBasketSom#0 OneBasketSom#1", "key escape", "wait 1", "screen"));
         Assert.StartsWith("Scene_Tree", screens[0]);
-        Assert.Contains("label_som_capacity: 1/10", screens[0]);
+        Assert.Contains("label_som_capacity: 2/10", screens[0]);
         Assert.StartsWith("2,WORKING,", host.Saved("SOM_DATA"));
     }
 

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 
 /// <summary>Runs the host as a user would, with a folder of its own for the saved data.</summary>
 public class HostRun
@@ -13,7 +14,10 @@ public class HostRun
 
     string PrefsFile => Path.Combine(Folder, "PlayerPrefs.json");
 
-    /// <summary>A saved game, as an earlier run would leave it.</summary>
+    /// <summary>A game saved with this player and these basket soms ("index,state,recover:" each).</summary>
+    public static HostRun SavedGame(string user, string soms) => new HostRun().Seed("USER_DATA", user).Seed("SOM_DATA", soms);
+
+    /// <summary>A saved key, as an earlier run would leave it.</summary>
     public HostRun Seed(string key, string value)
     {
         seeded[key] = value;
@@ -46,4 +50,12 @@ public class HostRun
     public static string[] Screens(string output) => output.Split("scene: ").Skip(1).ToArray();
 
     public static int Count(string text, string part) => text.Split(part).Length - 1;
+
+    /// <summary>A label's number, past any colour markup and thousands commas.</summary>
+    public static int Number(string screen, string label) =>
+        int.Parse(Regex.Match(screen, label + @": (?:\[[0-9A-F]{6}\])?([0-9,]+)").Groups[1].Value.Replace(",", ""));
+
+    /// <summary>Once the countdown is over, taps that keep the som flying about level in the middle of the screen.</summary>
+    public static IEnumerable<string> Hover(int taps) =>
+        new[] { "wait 5.2" }.Concat(Enumerable.Repeat(new[] { "tap", "wait 0.74" }, taps).SelectMany(t => t));
 }

@@ -4,12 +4,10 @@ using Xunit;
 
 public class SaveAwayTests
 {
-    static HostRun Saved(string user, string soms) => new HostRun().Seed("USER_DATA", user).Seed("SOM_DATA", soms);
-
     [Fact]
     public void FocusLostSavesAndTheNextRunRestores()
     {
-        HostRun host = Saved("{\"totalmadesom\":10,\"tutorial\":1,\"gold\":1234,\"leaf\":7,\"makesom\":3,\"deltaAutoMergeTime\":8}",
+        HostRun host = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":1,\"gold\":1234,\"leaf\":7,\"makesom\":3,\"deltaAutoMergeTime\":8}",
             "1,WORKING,30:2,RECOVER,100:");
         host.Run("send Scene_Intro GotoTreeScene", "wait 1", "tap Cell_SOM#0", "wait 3", "focus false");
         string soms = host.Saved("SOM_DATA");
@@ -37,7 +35,7 @@ public class SaveAwayTests
         host.Run("focus false", "wait 3", "tap Cell_SOM#0", "wait 3", "focus false");
         Assert.Null(host.Saved("USER_DATA"));
 
-        HostRun flying = Saved("{\"totalmadesom\":10,\"tutorial\":3,\"gold\":5}", "1,WORKING,30:");
+        HostRun flying = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3,\"gold\":5}", "1,WORKING,30:");
         flying.Run("send Scene_Intro GotoTreeScene", "send Scene_Tree GoToBasket", "wait 0.5", "send Scene_Basket ShowPopupAdventureSelect",
             "send OneBasketSom#0 OnPress true", "wait 1", "focus false");
         Assert.Equal("1,WORKING,30:", flying.Saved("SOM_DATA"));
@@ -46,7 +44,7 @@ public class SaveAwayTests
     [Fact]
     public void TimeAwayGrowsFruitPaysGoldAndMovesTimersOn()
     {
-        HostRun host = Saved("{\"totalmadesom\":10,\"tutorial\":3,\"treeSomCount\":0}", "1,WORKING,30:2,WORKING,30:3,RECOVER,100:3,RECOVER,1000:");
+        HostRun host = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3,\"treeSomCount\":0}", "1,WORKING,30:2,WORKING,30:3,RECOVER,100:3,RECOVER,1000:");
         string[] screens = HostRun.Screens(host.Run("send Scene_Intro GotoTreeScene", "wait 0.5", "away 600", "wait 0.5", "screen", "wait 1", "screen",
             "send Popup_Confirm OnOK", "wait 1", "send Scene_Tree GoToBasket", "wait 1", "send Scene_Basket ShowPopupAdventureSelect", "screen"));
         Assert.Contains("popups: Popup_Confirm", screens[0]);
@@ -62,7 +60,7 @@ public class SaveAwayTests
     public void GoldPastThePoopOffTimeIsNotPaidAndAWatchedAdSkipsThePopupOnce()
     {
         // A level-1 som stops earning after 1800 s plus 30 minutes: 3600 s, 720 coins of 2.
-        HostRun host = Saved("{\"totalmadesom\":10,\"tutorial\":3}", "1,WORKING,30:");
+        HostRun host = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3}", "1,WORKING,30:");
         string[] screens = HostRun.Screens(host.Run("send Scene_Intro GotoTreeScene", "wait 0.5", "send Scene_Tree ShowPopupShop", "wait 1",
             "send Popup_shop OnUnityAD", "wait 3", "send Popup_shop ClickClose", "wait 1", "away 10000", "wait 0.5", "screen",
             "away 100", "wait 0.5", "screen"));
@@ -74,7 +72,7 @@ public class SaveAwayTests
     [Fact]
     public void AwayOnTheBasketRaisesTheTreesCount()
     {
-        HostRun host = Saved("{\"totalmadesom\":10,\"tutorial\":3,\"treeSomCount\":1}", "1,WORKING,30:");
+        HostRun host = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3,\"treeSomCount\":1}", "1,WORKING,30:");
         string[] screens = HostRun.Screens(host.Run("send Scene_Intro GotoTreeScene", "send Scene_Tree GoToBasket", "wait 0.5", "away 30",
             "send Popup_Confirm OnOK", "wait 1", "key escape", "wait 1", "screen"));
         Assert.Equal(4, HostRun.Count(screens[0], "fruit ["));
@@ -83,12 +81,11 @@ public class SaveAwayTests
     [Fact]
     public void LeaderboardsShowTheReportedScores()
     {
-        HostRun host = Saved("{\"totalmadesom\":10,\"tutorial\":3,\"gold\":1000}", "1,WORKING,30:");
+        HostRun host = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3,\"gold\":1000}", "1,WORKING,30:");
         string[] screens = HostRun.Screens(host.Run(new[] { "send Scene_Intro GotoTreeScene", "wait 0.5", "send Scene_Tree ShowLeaderBoard",
             "screen", "focus false", "send Scene_Tree ShowLeaderBoard", "screen", "send Scene_Tree GoToBasket", "wait 0.5",
             "send Scene_Basket ShowPopupAdventureSelect", "send OneBasketSom#0 OnPress true", "wait 0.5",
-            "send Popup_StartItem ClickProduct Btn_item2", "wait 5.2" }
-            .Concat(Enumerable.Repeat(new[] { "tap", "wait 0.74" }, 25).SelectMany(t => t))
+            "send Popup_StartItem ClickProduct Btn_item2" }.Concat(HostRun.Hover(25))
             .Concat(new[] { "wait 20", "send Popup_ScoreBoard GoToBasket", "wait 1", "send Scene_Basket ShowLeaderBoard", "screen" }).ToArray()));
         Assert.DoesNotContain("leaderboards", screens[0]);
         Assert.Contains("leaderboards: YOUR_GODOFSOM_LEADERBOARD_ID 10\n", screens[1]);

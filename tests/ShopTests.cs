@@ -1,12 +1,8 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class ShopTests
 {
-    static HostRun Saved(string user, string soms = "1,WORKING,30:") => new HostRun().Seed("USER_DATA", user).Seed("SOM_DATA", soms);
-
-    /// <summary>A label's number, past any colour markup.</summary>
-    static int Number(string screen, string label) => int.Parse(Regex.Match(screen, label + @": (?:\[[0-9A-F]{6}\])?([0-9]+)").Groups[1].Value);
+    static HostRun Saved(string user) => HostRun.SavedGame(user, "1,WORKING,30:");
 
     [Fact]
     public void MenusShowTheirPanelsAndCloseLetsItOpenAgain()
@@ -84,9 +80,9 @@ public class ShopTests
             "send Box_Wooden CloseBox", "screen"));
         Assert.Matches("label_freeTime: 59:5[0-9]", screens[0]);
         Assert.Contains("event: FREE_PAPERBOX AMOUNT=1", screens[0]);
-        int soms = Number(screens[0], "label_som_capacity");
-        Assert.Equal(soms + 9, Number(screens[1], "label_som_capacity"));
-        Assert.Equal(Number(screens[0], "label_leaf") - 48, Number(screens[1], "label_leaf"));
+        int soms = HostRun.Number(screens[0], "label_som_capacity");
+        Assert.Equal(soms + 9, HostRun.Number(screens[1], "label_som_capacity"));
+        Assert.Equal(HostRun.Number(screens[0], "label_leaf") - 48, HostRun.Number(screens[1], "label_leaf"));
         Assert.Contains("se_btn_error", screens[1]);
         Assert.Contains("event: PAID_PAPERBOX AMOUNT=1", screens[1]);
         Assert.Matches("wooden_som5 \\[([89]|1[0-4])@256\\]", screens[1]);
