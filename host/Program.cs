@@ -38,7 +38,7 @@ public static class Program
     }
 
     /// <summary>Runs one command and returns what it printed.</summary>
-    public static string Execute(string line)
+    static string Execute(string line)
     {
         output.Clear();
         string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -52,7 +52,7 @@ public static class Program
                 case "send": SendCommand(words); break;
                 case "tap": Tap(words.Length > 1 ? ScreenPoint(Find(words[1])) : new Vector2(270, 480)); break;
                 case "drag": Drag(Find(words[1]), Find(words[2])); break;
-                case "key": Input.SetKeyDown(KeyCode.Escape); Run(1); Print("pressed " + words[1]); break;
+                case "key": Input.SetKeyDown(Enum.Parse<KeyCode>(words[1], true)); Run(1); Print("pressed " + words[1]); break;
                 case "focus": Focus(bool.Parse(words[1])); Run(1); Print("focus " + words[1]); break;
                 case "pick": Pick(words[1], words[2]); break;
                 case "quit": UnityPlayer.quitRequested = true; break;

@@ -21,7 +21,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !Dead(o);
         public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         /// <summary>At the end of the frame.</summary>
         public static void Destroy(Object obj) { if (obj) UnityPlayer.destroyQueue.Add(obj); }
@@ -52,7 +51,6 @@ namespace UnityEngine
         [NonSerialized] internal bool kept, prefab;
         internal bool active = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject(string name = "New Game Object")
         {
@@ -166,7 +164,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => UnityPlayer.StartCoroutine(this, routine);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -180,7 +178,6 @@ namespace UnityEngine
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {

@@ -233,7 +233,7 @@ namespace UnityEngine
 
         static GameObject CloneObjects(GameObject source, Dictionary<object, object> map)
         {
-            GameObject copy = new GameObject(source.name, false) { tag = source.tag, layer = source.layer, active = source.active };
+            GameObject copy = new GameObject(source.name, false) { tag = source.tag, active = source.active };
             map[source] = copy;
             foreach (Component c in source.components)
             {
