@@ -1,3 +1,4 @@
+// Host: the scene and prefab files' part, what places an object and its components.
 using UnityEngine;
 
 /// <summary>

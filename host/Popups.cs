@@ -1,3 +1,4 @@
+// Host: the popup prefabs the scripts load from Resources/Popups.
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// Host: the Unity player's part, the frames, and the typed commands.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Host: the four scene files, built as the scripts read them.
 using UnityEngine;
 
 /// <summary>
