@@ -170,13 +170,20 @@ public static class Localization
             string[] cells = lines[i].Split(',');
             if (cells[0].Length > 0) texts[cells[0]] = cells;
         }
+        int stored = Array.IndexOf(languages, PlayerPrefs.GetString("Language"));
+        if (stored > 0) column = stored;
     }
 
-    /// <summary>One of the file's columns, by its heading; the first is the default.</summary>
+    /// <summary>One of the file's columns, by its heading, kept in PlayerPrefs; the first is the default.</summary>
     public static string language
     {
         get { Load(); return languages[column]; }
-        set { Load(); int i = Array.IndexOf(languages, value); if (i > 0) column = i; }
+        set
+        {
+            Load();
+            int i = Array.IndexOf(languages, value);
+            if (i > 0) { column = i; PlayerPrefs.SetString("Language", value); }
+        }
     }
 
     /// <summary>The text in the current language, or the key where there is none.</summary>
