@@ -101,6 +101,7 @@ public class Cell_Bonus : MonoBehaviour
 				if( this.gameObject.tag == "bonus_som" )
 				{
 					AudioController.Play( "se_som_farming" );
+					type					= ObjectPoolMrg.TYPE.SOM;
 
 					OneBasketSom one	= new OneBasketSom();
 					one.MakeBasketSom( som_level, OneBasketSom.STATE.WORKING, true );

@@ -18,6 +18,11 @@ public class Enemy_Object : MonoBehaviour
 	void Start ()
 	{
 	}
+
+	void OnEnable ()
+	{
+		didPlaySound	= false;
+	}
 	
 	void FixedUpdate ()
 	{

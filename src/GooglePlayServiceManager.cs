@@ -61,6 +61,7 @@ public class GooglePlayServiceManager : MonoBehaviour {
 			// Activate Google Play
 			PlayGamesPlatform.DebugLogEnabled = true;
 			PlayGamesPlatform.Activate();
+			isAlreadyInit = true;
 		}
 
 		if (Application.internetReachability == NetworkReachability.NotReachable)
@@ -195,6 +196,7 @@ public class GooglePlayServiceManager : MonoBehaviour {
 	private IEnumerator LoadFromCloudRoutin(Action<string> loadAction, SAVE_TYPE _type)
 	{
 		isProcessing = true;
+		loadedData = null;
 		string m_saveFileName	= string.Empty;
 		if (_type == SAVE_TYPE.PLAYER_DATA)
 		{
@@ -249,6 +251,10 @@ public class GooglePlayServiceManager : MonoBehaviour {
 			GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate updatedMetadata = builder.Build();
 			((PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(metaData, updatedMetadata, dataToSave, OnGameSave);
 		} 
+		else
+		{
+			isProcessing = false;
+		}
 	}
 
 	private void OnFileOpenToLoad(GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus status, GooglePlayGames.BasicApi.SavedGame.ISavedGameMetadata metaData)
@@ -257,6 +263,10 @@ public class GooglePlayServiceManager : MonoBehaviour {
 		{
 			((PlayGamesPlatform)Social.Active).SavedGame.ReadBinaryData(metaData, OnGameLoad);
 		} 
+		else
+		{
+			isProcessing = false;
+		}
 	}
 
 	private void OnGameLoad(GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus status, byte[] bytes)

@@ -122,7 +122,7 @@ public class Item_AutoMerge : MonoBehaviour {
             {
                 GameManager.Get().tplayer.SubLeaf(1);
 
-                UnityEngine.Analytics.Analytics.CustomEvent("RUN_AUTOMERGE", new System.Collections.Generic.Dictionary<string, object> { { "LEVEL", GameManager.Get().tplayer.poopofftime } });
+                UnityEngine.Analytics.Analytics.CustomEvent("RUN_AUTOMERGE", new System.Collections.Generic.Dictionary<string, object> { { "LEVEL", GameManager.Get().tplayer.automerge } });
 
                 isActived = true;
                 AudioController.Play("se_base_btn");

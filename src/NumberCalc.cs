@@ -35,7 +35,7 @@ public class NumberCalc
         int digitIdx = (int)digitType;
         int resultMoney = 0;
         
-        int currentMoney = getCurrentDigitMoney(userMoney, digitIdx);
+        int currentMoney = getCurrentDigitMoney(ref userMoney, digitIdx);
 
         resultMoney = currentMoney + amount;
         if (resultMoney >= 1000)
@@ -60,7 +60,7 @@ public class NumberCalc
         int digitIdx = (int)digitType;
         int resultMoney = 0;
         
-        int currentMoney = getCurrentDigitMoney(userMoney, digitIdx);
+        int currentMoney = getCurrentDigitMoney(ref userMoney, digitIdx);
 
         resultMoney = currentMoney - amount;
         if (resultMoney < 0)
@@ -74,6 +74,10 @@ public class NumberCalc
         else
         {
             userMoney[digitIdx] = resultMoney;
+            while (userMoney.Count > 1 && userMoney[userMoney.Count - 1] == 0)
+            {
+                userMoney.RemoveAt(userMoney.Count - 1);
+            }
         }
 
         return userMoney;
@@ -114,7 +118,7 @@ public class NumberCalc
         }
     }
 
-    private static int getCurrentDigitMoney(List<int> userMoney, int digitIdx)
+    private static int getCurrentDigitMoney(ref List<int> userMoney, int digitIdx)
     {
         if (userMoney == null)
         {

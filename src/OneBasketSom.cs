@@ -113,7 +113,8 @@ public class OneBasketSom : MonoBehaviour {
 		if (realDeltaTime > financialDeltaTime)
 		{
 			int financialMakePoop = (int)(realDeltaTime / financialDeltaTime);
-			MakePoop(false);
+			for (int i = 0; i < financialMakePoop; i++)
+				MakePoop(false);
 		}
 	}
 

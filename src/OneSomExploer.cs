@@ -44,7 +44,7 @@ public class OneSomExploer : MonoBehaviour
                        obj.LEVEL == GameManager.Get().tplayer.reduceblockdamage;
         });
         
-        reduceBlockDamage = block.VALUE;
+        reduceBlockDamage = block != null ? block.VALUE : 0;
 
         Shop_info bird = GameManager.Get().shopInfo.Find((obj) =>
         {
@@ -223,7 +223,8 @@ public class OneSomExploer : MonoBehaviour
             
             if (CurrentHP <= 0)
             {
-                current_state = ACTION_TYPE.DEAD;
+                AudioController.Play("se_hp_burn");
+                current_state = Scene_Explore.Get().isResume ? ACTION_TYPE.RESUME : ACTION_TYPE.DEAD;
                 Scene_Explore.Get().enabled = false;
                 gravity = new Vector3(0, -Scene_Explore.Get().GRAVITY, 0);
             }

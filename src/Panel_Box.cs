@@ -31,6 +31,9 @@ public class Panel_Box : MonoBehaviour
 	private bool IsAdInitialized = false;
 	private bool IsAdAvailable = false;
 	private AdColony.InterstitialAd Ad;
+	private Action<string, bool, string, int> onRewardGranted;
+	private Action<AdColony.InterstitialAd> onExpiring;
+	private Action<AdColony.InterstitialAd> onRequestInterstitial;
 	#endregion
 	// Use this for initialization
 	void Start ()
@@ -43,7 +46,7 @@ public class Panel_Box : MonoBehaviour
 		AdColony.Ads.Configure(AppID, appOptions, ZoneID);
 		
 		//called when a rewarded ad has successfully been shown, provides name, and two parameters: 1) a bool value, True if the user viewed the full ad and False otherwise, and 2) amount rewarded as specified in the client-side Zone UI
-		AdColony.Ads.OnRewardGranted += (string arg1, bool arg2, string arg3, int arg4) =>
+		AdColony.Ads.OnRewardGranted += onRewardGranted = (string arg1, bool arg2, string arg3, int arg4) =>
 		{
 			if ( arg2 == true)
 			{
@@ -52,16 +55,20 @@ public class Panel_Box : MonoBehaviour
 				GameManager.Get().tplayer.lastFreePaperBoxTime = UnbiasedTime.Instance.Now().ToLocalTime().Ticks.ToString();
 				RefreshTime();
 			}
+			else
+			{
+				canOpenBox = true;
+			}
 		};
 		
 		//called when an interstitial is about to expire, use this to request a new interstitial ad to keep the interstitial ad object valid
-		AdColony.Ads.OnExpiring += (AdColony.InterstitialAd ad) =>
+		AdColony.Ads.OnExpiring += onExpiring = (AdColony.InterstitialAd ad) =>
 		{
 			AdColony.Ads.RequestInterstitialAd(ad.ZoneId, null);
 		};
 		
 		//called when an interstitial is successfully requested and provides an interstitial ad object as the parameter
-		AdColony.Ads.OnRequestInterstitial += (AdColony.InterstitialAd ad_) =>
+		AdColony.Ads.OnRequestInterstitial += onRequestInterstitial = (AdColony.InterstitialAd ad_) =>
 		{
 			Ad = ad_;
 			IsAdAvailable = true;
@@ -71,6 +78,13 @@ public class Panel_Box : MonoBehaviour
 		adOptions.ShowPrePopup = false;
 		adOptions.ShowPostPopup = false;
 		AdColony.Ads.RequestInterstitialAd(ZoneID, adOptions);
+	}
+
+	void OnDestroy()
+	{
+		AdColony.Ads.OnRewardGranted -= onRewardGranted;
+		AdColony.Ads.OnExpiring -= onExpiring;
+		AdColony.Ads.OnRequestInterstitial -= onRequestInterstitial;
 	}
 
 	void FixedUpdate()
@@ -106,8 +120,8 @@ public class Panel_Box : MonoBehaviour
 		DateTime nowTime = UnbiasedTime.Instance.Now().ToLocalTime();
 		DateTime tempTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day);
 		
-		//만약 기준 시간이 현재 날짜보다 작으면
-		if(tempTime > lastTime)
+		//마지막 무료 상자를 오늘 열었으면
+		if(tempTime <= lastTime)
 		{
 			// 무료 광고 횟수가 최대치면 다음날 되면 광고 보이게
 			if(GameManager.Get().tplayer.FreeAdCount>=10)
@@ -313,7 +327,7 @@ public class Panel_Box : MonoBehaviour
 			}
 		}
 		
-		Utility.SetActive (boxPaper.label_gold, isGold);
+		Utility.SetActive (boxPaper.label_gold, isGold || isLeaf);
 		
 		TweenAlpha tween = TweenAlpha.Begin(boxPaper.label_gold.gameObject, 1f, 1f, 0f);
 		tween.from = 0f;
@@ -378,6 +392,7 @@ public class Panel_Box : MonoBehaviour
 			if(IsAdAvailable)
 			{
 				AdColony.Ads.ShowAd(Ad);
+				IsAdAvailable = false;
 			}
 			// Ad colony isn't available. So, it's adfree.ad
 			else
@@ -399,10 +414,13 @@ public class Panel_Box : MonoBehaviour
 			PaperBox(false);
 			GameManager.Get().tplayer.lastFreePaperBoxTime = UnbiasedTime.Instance.Now().ToLocalTime().Ticks.ToString();
 			RefreshTime();
+			GameManager.Get().tplayer.FreeAdCount++;
 			break;  
 		case ShowResult.Skipped:  
+			canOpenBox = true;
 			break;  
 		case ShowResult.Failed:
+			canOpenBox = true;
 			break;  
 		}  
 	}

@@ -23,6 +23,7 @@ public class PlatformManager : MonoBehaviour
 
 	public void Awake() 
 	{
+		_singleton = this;
 		DontDestroyOnLoad(gameObject);
 
 		Application.runInBackground = true;

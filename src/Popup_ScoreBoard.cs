@@ -11,6 +11,8 @@ public class Popup_ScoreBoard : MonoBehaviour
     bool IsAdInitialized = false;
     bool IsAdAvailable = false;
     AdColony.InterstitialAd Ad;
+    Action<string, bool, string, int> onRewardGranted;
+    Action<AdColony.InterstitialAd> onRequestInterstitial;
 
     public UILabel label_score;
     public UILabel label_coin;
@@ -35,7 +37,7 @@ public class Popup_ScoreBoard : MonoBehaviour
         AdColony.Ads.Configure(AppID, appOptions, zoneIds);
 
         // 보상형 게시가 끝났을 경우.
-        AdColony.Ads.OnRewardGranted += (string arg1, bool arg2, string arg3, int arg4) =>
+        AdColony.Ads.OnRewardGranted += onRewardGranted = (string arg1, bool arg2, string arg3, int arg4) =>
         {
             isAlreadyOpenAD = false;
 
@@ -46,7 +48,7 @@ public class Popup_ScoreBoard : MonoBehaviour
         };
 
         // 저장된 게시를 갖고와서, 성공적으로 갖고 올 경우, 광고는 유효.
-        AdColony.Ads.OnRequestInterstitial += (ad_) =>
+        AdColony.Ads.OnRequestInterstitial += onRequestInterstitial = (ad_) =>
         {
             Ad = ad_;
             IsAdAvailable = true;
@@ -58,6 +60,12 @@ public class Popup_ScoreBoard : MonoBehaviour
         adOptions.ShowPostPopup = false;
 
         AdColony.Ads.RequestInterstitialAd(ZoneID, adOptions);
+    }
+
+    void OnDestroy()
+    {
+        AdColony.Ads.OnRewardGranted -= onRewardGranted;
+        AdColony.Ads.OnRequestInterstitial -= onRequestInterstitial;
     }
 
     public void OnScoreBoard()
@@ -245,6 +253,7 @@ public class Popup_ScoreBoard : MonoBehaviour
             if (IsAdAvailable)
             {
                 AdColony.Ads.ShowAd(Ad);
+                IsAdAvailable = false;
             }
             else
             {

@@ -77,7 +77,7 @@ public class Popup_shop : Popup_Base
 		// Configure AdColony in your launch handler
 		string[] all_zone_ids = { ZoneID };
 		AdColony.Ads.Configure(AppID, options, all_zone_ids);
-		AdColony.Ads.OnRewardGranted += (string arg1, bool arg2, string arg3, int arg4) =>
+		AdColony.Ads.OnRewardGranted += onRewardGranted = (string arg1, bool arg2, string arg3, int arg4) =>
 		{
 			isAlreadyOpenAD = false;
 			if (arg2)
@@ -89,12 +89,12 @@ public class Popup_shop : Popup_Base
 			}
 		};
 
-		AdColony.Ads.OnExpiring += (AdColony.InterstitialAd ad) =>
+		AdColony.Ads.OnExpiring += onExpiring = (AdColony.InterstitialAd ad) =>
 		{
 			AdColony.Ads.RequestInterstitialAd(ad.ZoneId, null);
 		};
 
-		AdColony.Ads.OnRequestInterstitial += (AdColony.InterstitialAd ad_) =>
+		AdColony.Ads.OnRequestInterstitial += onRequestInterstitial = (AdColony.InterstitialAd ad_) =>
 		{
 			Ad = ad_;
 			IsAdAvailable = true;
@@ -105,6 +105,14 @@ public class Popup_shop : Popup_Base
 		adOptions.ShowPostPopup = false;
 
 		AdColony.Ads.RequestInterstitialAd(ZoneID, adOptions);
+	}
+
+	public override void OnDestroy()
+	{
+		base.OnDestroy();
+		AdColony.Ads.OnRewardGranted -= onRewardGranted;
+		AdColony.Ads.OnExpiring -= onExpiring;
+		AdColony.Ads.OnRequestInterstitial -= onRequestInterstitial;
 	}
 
 	// Update is called once per frame
@@ -282,6 +290,7 @@ public class Popup_shop : Popup_Base
 			if (IsAdAvailable)
 			{
 				AdColony.Ads.ShowAd(Ad);
+				IsAdAvailable = false;
 			}
 			else
 			{
@@ -326,6 +335,9 @@ public class Popup_shop : Popup_Base
 	private bool IsAdAvailable;
 
 	private AdColony.InterstitialAd Ad;
+	private Action<string, bool, string, int> onRewardGranted;
+	private Action<AdColony.InterstitialAd> onExpiring;
+	private Action<AdColony.InterstitialAd> onRequestInterstitial;
 
 
 

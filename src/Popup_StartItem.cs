@@ -208,6 +208,10 @@ public class Popup_StartItem : MonoBehaviour
 
 	public void ClickProduct(string _str)
 	{
+		if (!canBuy)
+		{
+			return;
+		}
 		if (_str == "Btn_item1")
 		{
 			float y = obj_content1.transform.localPosition.y;

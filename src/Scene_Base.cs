@@ -140,9 +140,7 @@ public class Scene_Base : MonoBehaviour, EventListener
 							double realTime = poopOffTime < totalSeconds ? poopOffTime : totalSeconds;
 
 							if (realTime < 1) {
-								// break ends the whole loop, so the remaining soms, including
-								// recovering ones, are not updated either.
-								break;
+								continue;
 							}
 
 							int poopCount = (int)(realTime / poopTime);

@@ -89,11 +89,15 @@ public class Scene_Basket : Scene_Base
 		}
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			GotoTreeScene();
 		}
+	}
+
+	void FixedUpdate()
+	{
 		if( listSom.Count > GameManager.Get().tplayer.GetMaxBasketCapacity )
 			label_som_capacity.text	= string.Format( "[FF0000]{0}[-]/{1}", listSom.Count, GameManager.Get().tplayer.GetMaxBasketCapacity );
 		else
@@ -264,7 +268,9 @@ public class Scene_Basket : Scene_Base
 		GameManager.Get().basketSceneTime	= 0;
 
 		// 씨앗을 담는 놈;
-		GameManager.Get().tplayer.BasketSom	= new List<OneBasketSom>( listSom );
+		if( !GameManager.Get().DontSaveLoad )
+			GameManager.Get().tplayer.BasketSom	= new List<OneBasketSom>( listSom );
+		GameManager.Get().DontSaveLoad	= false;
 
 		this.SavePlayerData();
 

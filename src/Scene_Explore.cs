@@ -155,6 +155,7 @@ public class Scene_Explore : Scene_Base
 		if (GameManager.Get().adventureLevel.Count == 0 || GameManager.Get().shopInfo.Count == 0 || GameManager.Get().somInfo.Count == 0)
 		{
 			SceneManager.LoadScene("Scene_Intro");
+			enabled = false;
 		}
 	}
 
@@ -218,12 +219,16 @@ public class Scene_Explore : Scene_Base
 		}
 	}
 
-	private void FixedUpdate()
+	private void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			PauseGame();
 		}
+	}
+
+	private void FixedUpdate()
+	{
 		GameManager.Get().treeSceneTime += Time.deltaTime;
 		GameManager.Get().basketSceneTime += Time.deltaTime;
 		if (label_counter.gameObject.activeSelf)
@@ -591,7 +596,7 @@ public class Scene_Explore : Scene_Base
 				list.Add(i);
 			}
 		}
-		if (list[0] != 1)
+		if (list[0] != 0)
 		{
 			GameObject gameObject = poolMrg.PopObject(ObjectPoolMrg.TYPE.BRICK);
 			gameObject.transform.parent = obj_anchor.transform;
@@ -733,7 +738,7 @@ public class Scene_Explore : Scene_Base
 						if ((double)num6 > num5)
 						{
 							int num7 = Mathf.Min(4, ExploreSomLevel - Adjust_Level);
-							int num8 = UnityEngine.Random.Range(2, num7);
+							int num8 = UnityEngine.Random.Range(2, num7 + 1);
 							gameObject.GetComponent<Cell_Bonus>().SetSomLevel(num8);
 						}
 						else

@@ -77,13 +77,17 @@ public class Scene_Tree : Scene_Base
         obj_tutorial2.SetActive(false);
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // The flag stops a second quit popup while one is open.
         if (Input.GetKeyDown(KeyCode.Escape) && isOpenedQuitGame == false)
         {
             QuitGame();
         }
+    }
+
+    void FixedUpdate()
+    {
         if (Input.touchCount >= 1)//이벤트 트리거 대신 처리할 코드
         {
             // While a touch exists, the pointer position is ray-tested at a point. A held touch

@@ -22,16 +22,20 @@ public class BasketTests
         Assert.Contains("sprite_char [3]", screens[0]);
         Assert.Contains("label_recover: 0:03", screens[0]);
         Assert.DoesNotContain("label_recover", screens[1]);
+
+        HostRun leftAtOnce = Saved(soms);
+        leftAtOnce.Run("send Scene_Intro GotoTreeScene", "send Scene_Tree GoToBasket", "wait 0.04", "send Scene_Basket GotoTreeScene");
+        Assert.Equal(soms, leftAtOnce.Saved("SOM_DATA"));
     }
 
     [Fact]
     public void WorkingSomsEarnTheirCoinEachPoopTime()
     {
-        // POOPSPEED level 5 takes 25% off a level-1 som's 5 s: one coin of 2 every 3.75 s.
+        // POOPSPEED level 5 takes 25% off a level-1 som's 5 s: one coin of 2 every 3.75 s, two for 8 s on the tree.
         string[] screens = HostRun.Screens(Saved(Soms("1,WORKING,30"), "{\"totalmadesom\":10,\"tutorial\":3,\"poopspeed\":5}").Run(
-            "send Scene_Intro GotoTreeScene", "wait 4", "send Scene_Tree GoToBasket", "wait 0.1", "screen", "wait 4", "screen"));
-        Assert.Contains("label_gold: 2", screens[0]);
-        Assert.Contains("label_gold: 4", screens[1]);
+            "send Scene_Intro GotoTreeScene", "wait 8", "send Scene_Tree GoToBasket", "wait 0.1", "screen", "wait 4", "screen"));
+        Assert.Contains("label_gold: 4", screens[0]);
+        Assert.Contains("label_gold: 6", screens[1]);
         Assert.Contains("poop_gold: 2", screens[1]);
         Assert.Contains("se_gold_farming", screens[1]);
     }

@@ -60,7 +60,7 @@ public class ExploreTests
     public void TappingCollectsCoinsAndTheBonusGivesFourTimesMore()
     {
         HostRun host = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3,\"gold\":1000}", "1,WORKING,30:");
-        string[] screens = HostRun.Screens(Fly(host, new[] { "send Popup_StartItem ClickProduct Btn_item2" }.Concat(HostRun.Hover(25))
+        string[] screens = HostRun.Screens(Fly(host, new[] { "wait 0.7", "send Popup_StartItem ClickProduct Btn_item2" }.Concat(HostRun.Hover(25))
             .Concat(new[] { "wait 20", "screen", "send Popup_ScoreBoard ReqeustBonus", "wait 3", "screen" }).ToArray()));
         int coins = HostRun.Number(screens[0], "label_coin");
         Assert.True(coins > 0);

@@ -57,5 +57,5 @@ public class HostRun
 
     /// <summary>Once the countdown is over, taps that keep the som flying about level in the middle of the screen.</summary>
     public static IEnumerable<string> Hover(int taps) =>
-        new[] { "wait 5.2" }.Concat(Enumerable.Repeat(new[] { "tap", "wait 0.74" }, taps).SelectMany(t => t));
+        new[] { "wait 4.5" }.Concat(Enumerable.Repeat(new[] { "tap", "wait 0.74" }, taps).SelectMany(t => t));
 }

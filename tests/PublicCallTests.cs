@@ -60,7 +60,8 @@ public class PublicCallTests
     {
         List<int> money = NumberCalc.calcPlus(new List<int> { 0, 999 }, NumberCalc.DIGIT_TYPE.a, 1);
         Assert.Equal(new List<int> { 0, 0, 1 }, money);
-        Assert.Equal(new List<int> { 0, 999, 0 }, NumberCalc.calcMinus(money, NumberCalc.DIGIT_TYPE.a, 1));
+        Assert.Equal(new List<int> { 0, 999 }, NumberCalc.calcMinus(money, NumberCalc.DIGIT_TYPE.a, 1));
+        Assert.Equal(new List<int> { 0, 5 }, NumberCalc.calcPlus(null, NumberCalc.DIGIT_TYPE.a, 5));
         Assert.Equal("2.5c", NumberCalc.displayMoney(new List<int> { 0, 500, 2 }));
         Assert.Equal("7", NumberCalc.displayMoney(new List<int> { 7 }));
     }

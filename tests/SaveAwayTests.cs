@@ -54,6 +54,12 @@ public class SaveAwayTests
         Assert.Equal(5, HostRun.Count(screens[1], "fruit ["));
         Assert.Equal(1, HostRun.Count(screens[2], "label_recover"));
         Assert.Matches("label_recover: 6:[34][0-9]", screens[2]);
+
+        // Half a second away earns no working som anything, and still moves the recovering one on.
+        string brief = HostRun.Screens(HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3}", "1,WORKING,30:3,RECOVER,5.3:").Run(
+            "send Scene_Intro GotoTreeScene", "wait 0.1", "away 0.5", "send Scene_Tree GoToBasket", "wait 0.1",
+            "send Scene_Basket ShowPopupAdventureSelect", "screen"))[0];
+        Assert.Contains("label_recover: 0:04", brief);
     }
 
     [Fact]
@@ -84,7 +90,7 @@ public class SaveAwayTests
         HostRun host = HostRun.SavedGame("{\"totalmadesom\":10,\"tutorial\":3,\"gold\":1000}", "1,WORKING,30:");
         string[] screens = HostRun.Screens(host.Run(new[] { "send Scene_Intro GotoTreeScene", "wait 0.5", "send Scene_Tree ShowLeaderBoard",
             "screen", "focus false", "send Scene_Tree ShowLeaderBoard", "screen", "send Scene_Tree GoToBasket", "wait 0.5",
-            "send Scene_Basket ShowPopupAdventureSelect", "send OneBasketSom#0 OnPress true", "wait 0.5",
+            "send Scene_Basket ShowPopupAdventureSelect", "send OneBasketSom#0 OnPress true", "wait 1.2",
             "send Popup_StartItem ClickProduct Btn_item2" }.Concat(HostRun.Hover(25))
             .Concat(new[] { "wait 20", "send Popup_ScoreBoard GoToBasket", "wait 1", "send Scene_Basket ShowLeaderBoard", "screen" }).ToArray()));
         Assert.DoesNotContain("leaderboards", screens[0]);

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 public class ShopTests
@@ -89,6 +90,14 @@ public class ShopTests
         Assert.Matches("fabric_som3 \\[[4-8]@256\\]", screens[1]);
         Assert.Matches("paper_som \\[[2-4]@256\\]", screens[1]);
         Assert.DoesNotContain("wooden_som", screens[2]);
+
+        // Ten free boxes a day: the count holds while the last one was today and starts again the next day.
+        foreach ((DateTime last, int count) in new[] { (DateTime.Now, 10), (DateTime.Now.AddDays(-1), 0) })
+        {
+            HostRun capped = Saved("{\"totalmadesom\":10,\"tutorial\":3,\"FreeAdCount\":10,\"lastFreePaperBoxTime\":\"" + last.Ticks + "\"}");
+            capped.Run("send Scene_Intro GotoTreeScene", "wait 0.5", "send Scene_Tree ShowPopupShop", "wait 1", "send Popup_shop ClickMenu Box", "focus false");
+            Assert.Contains("\"FreeAdCount\":" + count, capped.Saved("USER_DATA"));
+        }
     }
 
     [Fact]
