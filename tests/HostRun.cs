@@ -55,7 +55,7 @@ public class HostRun
     public static int Number(string screen, string label) =>
         int.Parse(Regex.Match(screen, label + @": (?:\[[0-9A-F]{6}\])?([0-9,]+)").Groups[1].Value.Replace(",", ""));
 
-    /// <summary>Once the countdown is over, taps that keep the som flying about level in the middle of the screen.</summary>
+    /// <summary>From 1.2 s into a run (when a start item can be bought), waits out the countdown, then taps that keep the som flying about level in the middle of the screen.</summary>
     public static IEnumerable<string> Hover(int taps) =>
         new[] { "wait 4.5" }.Concat(Enumerable.Repeat(new[] { "tap", "wait 0.74" }, taps).SelectMany(t => t));
 }
