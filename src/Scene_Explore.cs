@@ -259,22 +259,22 @@ public class Scene_Explore : Scene_Base
 		}
 		else
 		{
-			double num = distance - baseBrickGap;
-			if (num > 0.0)
+			double meters = distance - baseBrickGap;
+			if (meters > 0.0)
 			{
-				label_distance.text = $"{(int)num} m";
+				label_distance.text = $"{(int)meters} m";
 			}
 		}
 		distance += moveSpeed * (double)Time.deltaTime;
 		if (distance >= currentBigMountain && !isMadeBigMountain)
 		{
 			isMadeBigMountain = true;
-			int num2 = UnityEngine.Random.Range(0, 3);
-			if (num2 == 0)
+			int roll = UnityEngine.Random.Range(0, 3);
+			if (roll == 0)
 			{
 				GenerateMountain(MountainMrg.TYPE.BIG);
-				num2 = UnityEngine.Random.Range(0, 2);
-				if (num2 == 0)
+				roll = UnityEngine.Random.Range(0, 2);
+				if (roll == 0)
 				{
 					currentBigMountain = distance + BigMountainGap;
 				}
@@ -292,12 +292,12 @@ public class Scene_Explore : Scene_Base
 		if (distance >= currentMidMountatin && !isMadeMiddleMountain)
 		{
 			isMadeBigMountain = true;
-			int num3 = UnityEngine.Random.Range(0, 2);
-			if (num3 == 0)
+			int roll = UnityEngine.Random.Range(0, 2);
+			if (roll == 0)
 			{
 				GenerateMountain(MountainMrg.TYPE.MIDDLE);
-				num3 = UnityEngine.Random.Range(0, 2);
-				if (num3 == 0)
+				roll = UnityEngine.Random.Range(0, 2);
+				if (roll == 0)
 				{
 					currentMidMountatin = distance + MidMountainGap;
 				}
@@ -325,8 +325,8 @@ public class Scene_Explore : Scene_Base
 			{
 				if (makeBonusSom)
 				{
-					int num4 = UnityEngine.Random.Range(1, 3);
-					if (num4 == 1)
+					int roll = UnityEngine.Random.Range(1, 3);
+					if (roll == 1)
 					{
 						GenerateBonus(ObjectPoolMrg.TYPE.SOM);
 					}
@@ -338,30 +338,30 @@ public class Scene_Explore : Scene_Base
 				}
 				else
 				{
-					int num5 = UnityEngine.Random.Range(1, 101);
-					float num6 = levelInfo.P_LEAF + levelInfo.P_LEAF * leaf_probability;
-					float num7 = levelInfo.P_HEART + levelInfo.P_HEART * heart_probability;
-					if (num5 <= (int)num6)
+					int roll = UnityEngine.Random.Range(1, 101);
+					float leafChance = levelInfo.P_LEAF + levelInfo.P_LEAF * leaf_probability;
+					float heartChance = levelInfo.P_HEART + levelInfo.P_HEART * heart_probability;
+					if (roll <= (int)leafChance)
 					{
 						GenerateBonus(ObjectPoolMrg.TYPE.LEAF);
 					}
-					else if (num5 <= (int)num7 + (int)num6)
+					else if (roll <= (int)heartChance + (int)leafChance)
 					{
 						GenerateBonus(ObjectPoolMrg.TYPE.HEART);
 					}
-					int num8 = UnityEngine.Random.Range(1, 101);
-					if (num5 <= (int)num6)
+					int bottomRoll = UnityEngine.Random.Range(1, 101);
+					if (roll <= (int)leafChance)
 					{
-						if (num8 < (int)num7)
+						if (bottomRoll < (int)heartChance)
 						{
 							GenerateBonus(ObjectPoolMrg.TYPE.HEART, _isCreat: true, _isTop: false);
 						}
 					}
-					else if (num8 <= (int)num6)
+					else if (bottomRoll <= (int)leafChance)
 					{
 						GenerateBonus(ObjectPoolMrg.TYPE.LEAF, _isCreat: true, _isTop: false);
 					}
-					else if (num8 <= (int)num7 + (int)num6)
+					else if (bottomRoll <= (int)heartChance + (int)leafChance)
 					{
 						GenerateBonus(ObjectPoolMrg.TYPE.HEART, _isCreat: true, _isTop: false);
 					}
@@ -435,64 +435,64 @@ public class Scene_Explore : Scene_Base
 		}
 		for (int i = 0; i < _Max; i++)
 		{
-			int num;
-			int num2;
+			int low;
+			int high;
 			switch (levelInfo.RANGE)
 			{
 			case 1:
-				num = 4;
-				num2 = 6;
+				low = 4;
+				high = 6;
 				break;
 			case 2:
-				num = 3;
-				num2 = 7;
+				low = 3;
+				high = 7;
 				break;
 			case 3:
-				num = 2;
-				num2 = 8;
+				low = 2;
+				high = 8;
 				break;
 			case 4:
-				num = 1;
-				num2 = 9;
+				low = 1;
+				high = 9;
 				break;
 			default:
 				return;
 			}
-			int num3 = UnityEngine.Random.Range(num, num2);
-			int num4 = 5;
-			int num5 = UnityEngine.Random.Range(1, 101);
-			if (num5 <= levelInfo.B_HARD)
+			int center = UnityEngine.Random.Range(low, high);
+			int openSize = 5;
+			int roll = UnityEngine.Random.Range(1, 101);
+			if (roll <= levelInfo.B_HARD)
 			{
-				num4 = 3;
+				openSize = 3;
 			}
-			else if (num5 <= levelInfo.B_MIDDLE)
+			else if (roll <= levelInfo.B_MIDDLE)
 			{
-				num4 = 4;
+				openSize = 4;
 			}
 			else
 			{
-				num4 = 5;
+				openSize = 5;
 			}
-			int[] array = new int[10];
-			int num6 = num3 + num4 / 2;
-			int num7 = num3 - num4 / 2;
-			num7 = ((num4 == 4) ? (num7 + 1) : num7);
-			if (num6 > 9)
+			int[] cells = new int[10];
+			int top = center + openSize / 2;
+			int bottom = center - openSize / 2;
+			bottom = ((openSize == 4) ? (bottom + 1) : bottom);
+			if (top > 9)
 			{
-				int num8 = 9 - num6;
-				num6 += num8;
-				num7 += num8;
+				int shift = 9 - top;
+				top += shift;
+				bottom += shift;
 			}
-			else if (num7 < 0)
+			else if (bottom < 0)
 			{
-				num6 -= num7;
-				num7 = 0;
+				top -= bottom;
+				bottom = 0;
 			}
-			for (int j = num7; j <= num6; j++)
+			for (int j = bottom; j <= top; j++)
 			{
-				array[j] = 1;
+				cells[j] = 1;
 			}
-			StepBricks stepBricks = new StepBricks(array);
+			StepBricks stepBricks = new StepBricks(cells);
 			stepBricks.damage = levelInfo.B_DAMAGE;
 			this.stepBricks.Add(stepBricks);
 		}
@@ -508,12 +508,12 @@ public class Scene_Explore : Scene_Base
 		Som_info som_info = GameManager.Get().somInfo.Find((Som_info obj) => obj.ID == GameManager.Get().exploer_charID);
 		int index = som_info.INDEX;
 		ExploreSomLevel = som_info.INDEX;
-		GameObject gameObject = UnityEngine.Object.Instantiate(somPool.GetReadySom(index), Vector3.zero, Quaternion.identity);
-		gameObject.transform.parent = obj_anchor.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.tag = "Som";
-		gameObject.transform.localPosition = new Vector3(75f, 500f, 0f);
-		mySom = gameObject.GetComponent<OneSomExploer>();
+		GameObject som = UnityEngine.Object.Instantiate(somPool.GetReadySom(index), Vector3.zero, Quaternion.identity);
+		som.transform.parent = obj_anchor.transform;
+		som.transform.localScale = Vector3.one;
+		som.tag = "Som";
+		som.transform.localPosition = new Vector3(75f, 500f, 0f);
+		mySom = som.GetComponent<OneSomExploer>();
 		mySom.MakeBasketSom(GameManager.Get().exploer_charID);
 		mySom.gravity = new Vector3(0f, 0f - GRAVITY, 0f);
 		mySom.transform.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
@@ -523,30 +523,30 @@ public class Scene_Explore : Scene_Base
 	{
 		for (int i = 0; i < _count; i++)
 		{
-			int num = UnityEngine.Random.Range(0, 2);
-			MountainMrg.TYPE tYPE = MountainMrg.TYPE.NONE;
-			if (num == 0)
+			int roll = UnityEngine.Random.Range(0, 2);
+			MountainMrg.TYPE type = MountainMrg.TYPE.NONE;
+			if (roll == 0)
 			{
-				tYPE = MountainMrg.TYPE.BIG;
+				type = MountainMrg.TYPE.BIG;
 			}
 			else
 			{
-				tYPE = MountainMrg.TYPE.MIDDLE;
+				type = MountainMrg.TYPE.MIDDLE;
 			}
-			GameObject gameObject = mountainMrg.PopObject(tYPE);
-			if (!(gameObject == null))
+			GameObject mountain = mountainMrg.PopObject(type);
+			if (!(mountain == null))
 			{
-				if (tYPE == MountainMrg.TYPE.BIG)
+				if (type == MountainMrg.TYPE.BIG)
 				{
-					gameObject.transform.localPosition = new Vector3(UnityEngine.Random.Range(-300f, 300f), gameObject.transform.localPosition.y, 0f);
-					gameObject.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.30000001192092896;
+					mountain.transform.localPosition = new Vector3(UnityEngine.Random.Range(-300f, 300f), mountain.transform.localPosition.y, 0f);
+					mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.30000001192092896;
 				}
 				else
 				{
-					gameObject.transform.localPosition = new Vector3(UnityEngine.Random.Range(-300f, 300f), gameObject.transform.localPosition.y, 0f);
-					gameObject.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.5;
+					mountain.transform.localPosition = new Vector3(UnityEngine.Random.Range(-300f, 300f), mountain.transform.localPosition.y, 0f);
+					mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.5;
 				}
-				gameObject.GetComponent<Cell_Mountain>().isMove = true;
+				mountain.GetComponent<Cell_Mountain>().isMove = true;
 			}
 		}
 		mountainMrg.bottom_setA_0.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6000000238418579;
@@ -561,20 +561,20 @@ public class Scene_Explore : Scene_Base
 
 	private void GenerateMountain(MountainMrg.TYPE _type)
 	{
-		GameObject gameObject = mountainMrg.PopObject(_type);
-		if (!(gameObject == null))
+		GameObject mountain = mountainMrg.PopObject(_type);
+		if (!(mountain == null))
 		{
 			if (_type == MountainMrg.TYPE.BIG)
 			{
-				gameObject.transform.localPosition = new Vector3(0f, gameObject.transform.localPosition.y, 0f);
-				gameObject.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.30000001192092896;
+				mountain.transform.localPosition = new Vector3(0f, mountain.transform.localPosition.y, 0f);
+				mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.30000001192092896;
 			}
 			else
 			{
-				gameObject.transform.localPosition = new Vector3(0f, gameObject.transform.localPosition.y, 0f);
-				gameObject.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.5;
+				mountain.transform.localPosition = new Vector3(0f, mountain.transform.localPosition.y, 0f);
+				mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.5;
 			}
-			gameObject.GetComponent<Cell_Mountain>().isMove = true;
+			mountain.GetComponent<Cell_Mountain>().isMove = true;
 		}
 	}
 
@@ -588,84 +588,84 @@ public class Scene_Explore : Scene_Base
 		current = stepBricks;
 		this.stepBricks.RemoveAt(0);
 		int[] bricks = stepBricks.GetBricks();
-		List<int> list = new List<int>();
+		List<int> openings = new List<int>();
 		for (int i = 0; i < bricks.Length; i++)
 		{
 			if (bricks[i] == 1)
 			{
-				list.Add(i);
+				openings.Add(i);
 			}
 		}
-		if (list[0] != 0)
+		if (openings[0] != 0)
 		{
-			GameObject gameObject = poolMrg.PopObject(ObjectPoolMrg.TYPE.BRICK);
-			gameObject.transform.parent = obj_anchor.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(600f, 0f, 0f);
-			gameObject.tag = "Brick";
-			UISprite componentInChildren = gameObject.GetComponentInChildren<UISprite>();
-			if (list[0] == 8)
+			GameObject bottomBrick = poolMrg.PopObject(ObjectPoolMrg.TYPE.BRICK);
+			bottomBrick.transform.parent = obj_anchor.transform;
+			bottomBrick.transform.localScale = Vector3.one;
+			bottomBrick.transform.localPosition = new Vector3(600f, 0f, 0f);
+			bottomBrick.tag = "Brick";
+			UISprite sprite = bottomBrick.GetComponentInChildren<UISprite>();
+			if (openings[0] == 8)
 			{
-				componentInChildren.height = 96 * list[0] - 48;
+				sprite.height = 96 * openings[0] - 48;
 			}
 			else
 			{
-				componentInChildren.height = 96 * list[0];
+				sprite.height = 96 * openings[0];
 			}
-			componentInChildren.type = UIBasicSprite.Type.Tiled;
-			componentInChildren.depth = 100;
-			gameObject.GetComponent<Cell_Brick>().isMove = true;
-			gameObject.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
-			gameObject.GetComponent<Cell_Brick>().damage = current.damage;
-			NGUITools.SetActive(gameObject, state: false);
-			NGUITools.SetActive(gameObject, state: true);
+			sprite.type = UIBasicSprite.Type.Tiled;
+			sprite.depth = 100;
+			bottomBrick.GetComponent<Cell_Brick>().isMove = true;
+			bottomBrick.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
+			bottomBrick.GetComponent<Cell_Brick>().damage = current.damage;
+			NGUITools.SetActive(bottomBrick, state: false);
+			NGUITools.SetActive(bottomBrick, state: true);
 		}
-		if (list[list.Count - 1] != 1)
+		if (openings[openings.Count - 1] != 1)
 		{
-			GameObject gameObject2 = poolMrg.PopObject(ObjectPoolMrg.TYPE.BRICK);
-			gameObject2.transform.parent = obj_anchor.transform;
-			gameObject2.transform.localScale = Vector3.one;
-			if (list.Count >= 2)
+			GameObject topBrick = poolMrg.PopObject(ObjectPoolMrg.TYPE.BRICK);
+			topBrick.transform.parent = obj_anchor.transform;
+			topBrick.transform.localScale = Vector3.one;
+			if (openings.Count >= 2)
 			{
-				if (list[list.Count - 1] - list[0] == 2)
+				if (openings[openings.Count - 1] - openings[0] == 2)
 				{
-					gameObject2.transform.localPosition = new Vector3(600f, 96 * list[list.Count - 1] + 48, 0f);
-					gameObject2.tag = "Brick";
-					UISprite componentInChildren2 = gameObject2.GetComponentInChildren<UISprite>();
-					componentInChildren2.height = 96 * (10 - list[list.Count - 1]);
-					componentInChildren2.type = UIBasicSprite.Type.Tiled;
-					componentInChildren2.depth = 100;
-					gameObject2.GetComponent<Cell_Brick>().isMove = true;
-					gameObject2.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
-					gameObject2.GetComponent<Cell_Brick>().damage = current.damage;
+					topBrick.transform.localPosition = new Vector3(600f, 96 * openings[openings.Count - 1] + 48, 0f);
+					topBrick.tag = "Brick";
+					UISprite sprite = topBrick.GetComponentInChildren<UISprite>();
+					sprite.height = 96 * (10 - openings[openings.Count - 1]);
+					sprite.type = UIBasicSprite.Type.Tiled;
+					sprite.depth = 100;
+					topBrick.GetComponent<Cell_Brick>().isMove = true;
+					topBrick.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
+					topBrick.GetComponent<Cell_Brick>().damage = current.damage;
 				}
 				else
 				{
-					gameObject2.transform.localPosition = new Vector3(600f, 96 * list[list.Count - 1], 0f);
-					gameObject2.tag = "Brick";
-					UISprite componentInChildren3 = gameObject2.GetComponentInChildren<UISprite>();
-					componentInChildren3.height = 96 * (10 - list[list.Count - 1]);
-					componentInChildren3.type = UIBasicSprite.Type.Tiled;
-					componentInChildren3.depth = 100;
-					gameObject2.GetComponent<Cell_Brick>().isMove = true;
-					gameObject2.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
-					gameObject2.GetComponent<Cell_Brick>().damage = current.damage;
+					topBrick.transform.localPosition = new Vector3(600f, 96 * openings[openings.Count - 1], 0f);
+					topBrick.tag = "Brick";
+					UISprite sprite = topBrick.GetComponentInChildren<UISprite>();
+					sprite.height = 96 * (10 - openings[openings.Count - 1]);
+					sprite.type = UIBasicSprite.Type.Tiled;
+					sprite.depth = 100;
+					topBrick.GetComponent<Cell_Brick>().isMove = true;
+					topBrick.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
+					topBrick.GetComponent<Cell_Brick>().damage = current.damage;
 				}
 			}
 			else
 			{
-				gameObject2.transform.localPosition = new Vector3(600f, 96 * list[list.Count - 1], 0f);
-				gameObject2.tag = "Brick";
-				UISprite componentInChildren4 = gameObject2.GetComponentInChildren<UISprite>();
-				componentInChildren4.height = 96 * (10 - list[list.Count - 1]);
-				componentInChildren4.type = UIBasicSprite.Type.Tiled;
-				componentInChildren4.depth = 100;
-				gameObject2.GetComponent<Cell_Brick>().isMove = true;
-				gameObject2.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
-				gameObject2.GetComponent<Cell_Brick>().damage = current.damage;
+				topBrick.transform.localPosition = new Vector3(600f, 96 * openings[openings.Count - 1], 0f);
+				topBrick.tag = "Brick";
+				UISprite sprite = topBrick.GetComponentInChildren<UISprite>();
+				sprite.height = 96 * (10 - openings[openings.Count - 1]);
+				sprite.type = UIBasicSprite.Type.Tiled;
+				sprite.depth = 100;
+				topBrick.GetComponent<Cell_Brick>().isMove = true;
+				topBrick.GetComponent<Cell_Brick>().moveSpeed = moveSpeed;
+				topBrick.GetComponent<Cell_Brick>().damage = current.damage;
 			}
-			NGUITools.SetActive(gameObject2, state: false);
-			NGUITools.SetActive(gameObject2, state: true);
+			NGUITools.SetActive(topBrick, state: false);
+			NGUITools.SetActive(topBrick, state: true);
 		}
 	}
 
@@ -677,106 +677,106 @@ public class Scene_Explore : Scene_Base
 		}
 		StepBricks stepBricks = current;
 		StepBricks stepBricks2 = this.stepBricks[0];
-		float num = MidlePositionBetweenBrick(stepBricks);
-		float num2 = MidlePositionBetweenBrick(stepBricks2);
-		float num3 = 0f;
+		float fromY = MidlePositionBetweenBrick(stepBricks);
+		float toY = MidlePositionBetweenBrick(stepBricks2);
+		float bonusY = 0f;
 		if (BonusIndex == 0)
 		{
-			stepY.Add(num);
-			stepY.Add(num + (num2 - num) * 0.33f);
-			stepY.Add(num + (num2 - num) * 0.66f);
-			stepY.Add(num2);
+			stepY.Add(fromY);
+			stepY.Add(fromY + (toY - fromY) * 0.33f);
+			stepY.Add(fromY + (toY - fromY) * 0.66f);
+			stepY.Add(toY);
 		}
 		if (BonusIndex < 4)
 		{
-			num3 = stepY[0];
+			bonusY = stepY[0];
 		}
 		else if (BonusIndex < 8)
 		{
-			num3 = stepY[1];
+			bonusY = stepY[1];
 		}
 		else if (BonusIndex < 12)
 		{
-			num3 = stepY[2];
+			bonusY = stepY[2];
 		}
 		else
 		{
-			num3 = stepY[3];
+			bonusY = stepY[3];
 		}
 		if (_isCreat)
 		{
-			GameObject gameObject = poolMrg.PopObject(_type);
-			gameObject.transform.parent = obj_anchor.transform;
-			gameObject.transform.localScale = Vector3.one;
+			GameObject bonus = poolMrg.PopObject(_type);
+			bonus.transform.parent = obj_anchor.transform;
+			bonus.transform.localScale = Vector3.one;
 			if (_type == ObjectPoolMrg.TYPE.COIN)
 			{
-				gameObject.transform.localPosition = new Vector3(600f, num3, 0f);
+				bonus.transform.localPosition = new Vector3(600f, bonusY, 0f);
 			}
 			else if (_isTop)
 			{
-				gameObject.transform.localPosition = new Vector3(600f, 810f, 0f);
+				bonus.transform.localPosition = new Vector3(600f, 810f, 0f);
 			}
 			else
 			{
-				gameObject.transform.localPosition = new Vector3(600f, 90f, 0f);
+				bonus.transform.localPosition = new Vector3(600f, 90f, 0f);
 			}
-			gameObject.GetComponent<Cell_Bonus>().isMove = true;
-			gameObject.GetComponent<Cell_Bonus>().moveSpeed = moveSpeed;
+			bonus.GetComponent<Cell_Bonus>().isMove = true;
+			bonus.GetComponent<Cell_Bonus>().moveSpeed = moveSpeed;
 			if (_type == ObjectPoolMrg.TYPE.SOM)
 			{
 				if (ExploreSomLevel < 4)
 				{
-					gameObject.GetComponent<Cell_Bonus>().SetSomLevel(1);
+					bonus.GetComponent<Cell_Bonus>().SetSomLevel(1);
 				}
 				else
 				{
-					double num4 = distance - baseBrickGap;
-					if (num4 >= Som_Made_Distance)
+					double meters = distance - baseBrickGap;
+					if (meters >= Som_Made_Distance)
 					{
-						double num5 = 100.0 - (num4 / Som_Made_Distance - 1.0) * Reduce_Som1_Probability;
-						int num6 = UnityEngine.Random.Range(1, 101);
-						if ((double)num6 > num5)
+						double som1Chance = 100.0 - (meters / Som_Made_Distance - 1.0) * Reduce_Som1_Probability;
+						int roll = UnityEngine.Random.Range(1, 101);
+						if ((double)roll > som1Chance)
 						{
-							int num7 = Mathf.Min(4, ExploreSomLevel - Adjust_Level);
-							int num8 = UnityEngine.Random.Range(2, num7 + 1);
-							gameObject.GetComponent<Cell_Bonus>().SetSomLevel(num8);
+							int maxLevel = Mathf.Min(4, ExploreSomLevel - Adjust_Level);
+							int level = UnityEngine.Random.Range(2, maxLevel + 1);
+							bonus.GetComponent<Cell_Bonus>().SetSomLevel(level);
 						}
 						else
 						{
-							gameObject.GetComponent<Cell_Bonus>().SetSomLevel(1);
+							bonus.GetComponent<Cell_Bonus>().SetSomLevel(1);
 						}
 					}
 					else
 					{
-						gameObject.GetComponent<Cell_Bonus>().SetSomLevel(1);
+						bonus.GetComponent<Cell_Bonus>().SetSomLevel(1);
 					}
 				}
 			}
-			UISprite component = gameObject.GetComponent<UISprite>();
-			component.depth = 110;
-			CircleCollider2D component2 = gameObject.GetComponent<CircleCollider2D>();
-			component2.isTrigger = true;
+			UISprite sprite = bonus.GetComponent<UISprite>();
+			sprite.depth = 110;
+			CircleCollider2D coll = bonus.GetComponent<CircleCollider2D>();
+			coll.isTrigger = true;
 			if (Get().isMagnet)
 			{
 				if (_type == ObjectPoolMrg.TYPE.SOM)
 				{
-					component2.radius = 100f;
+					coll.radius = 100f;
 				}
 				else
 				{
-					component2.radius = 60f;
+					coll.radius = 60f;
 				}
 			}
 			else if (_type == ObjectPoolMrg.TYPE.SOM)
 			{
-				component2.radius = 38f;
+				coll.radius = 38f;
 			}
 			else
 			{
-				component2.radius = 21.5f;
+				coll.radius = 21.5f;
 			}
-			NGUITools.SetActive(gameObject, state: false);
-			NGUITools.SetActive(gameObject, state: true);
+			NGUITools.SetActive(bonus, state: false);
+			NGUITools.SetActive(bonus, state: true);
 		}
 		if (BonusIndex == 15)
 		{
@@ -787,29 +787,29 @@ public class Scene_Explore : Scene_Base
 	private float MidlePositionBetweenBrick(StepBricks _bricks)
 	{
 		int[] bricks = _bricks.GetBricks();
-		List<int> list = new List<int>();
+		List<int> openings = new List<int>();
 		for (int i = 0; i < bricks.Length; i++)
 		{
 			if (bricks[i] == 1)
 			{
-				list.Add(i);
+				openings.Add(i);
 			}
 		}
-		float num = (float)(list[0] * 96 + (list[list.Count - 1] * 96 - list[0] * 96) * 0.5);
+		float num = (float)(openings[0] * 96 + (openings[openings.Count - 1] * 96 - openings[0] * 96) * 0.5);
 		return num;
 	}
 
 	private void GenerateMadBird()
 	{
-		int num = UnityEngine.Random.Range(1, 101);
-		if (num > levelInfo.LE_CHANCE)
+		int roll = UnityEngine.Random.Range(1, 101);
+		if (roll > levelInfo.LE_CHANCE)
 		{
 			return;
 		}
-		float num2 = UnityEngine.Random.Range(140f, 810f);
+		float y = UnityEngine.Random.Range(140f, 810f);
 		obj_alarm.transform.parent = obj_anchor.transform;
 		obj_alarm.transform.localScale = Vector3.one;
-		obj_alarm.transform.localPosition = new Vector3(510f, num2, 0f);
+		obj_alarm.transform.localPosition = new Vector3(510f, y, 0f);
 		obj_alarm.SetActive(value: true);
 		NGUITools.SetActive(obj_alarm, state: false);
 		NGUITools.SetActive(obj_alarm, state: true);
@@ -819,72 +819,72 @@ public class Scene_Explore : Scene_Base
 		tweener.SetLoops(3);
 		tweener.OnComplete(delegate
 		{
-			GameObject gameObject = poolMrg.PopObject(ObjectPoolMrg.TYPE.BIRD);
-			gameObject.transform.parent = obj_anchor.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = obj_alarm.transform.localPosition + Vector3.right * 100f;
-			Enemy_Object component = gameObject.GetComponent<Enemy_Object>();
-			component.moveSpeed = levelInfo.LE_SPEED;
-			component.damage = levelInfo.LE_DAMAGE;
-			component.isMove = true;
-			UISprite component2 = gameObject.GetComponent<UISprite>();
-			component2.depth = 150;
-			NGUITools.SetActive(gameObject, state: false);
-			NGUITools.SetActive(gameObject, state: true);
+			GameObject bird = poolMrg.PopObject(ObjectPoolMrg.TYPE.BIRD);
+			bird.transform.parent = obj_anchor.transform;
+			bird.transform.localScale = Vector3.one;
+			bird.transform.localPosition = obj_alarm.transform.localPosition + Vector3.right * 100f;
+			Enemy_Object enemy = bird.GetComponent<Enemy_Object>();
+			enemy.moveSpeed = levelInfo.LE_SPEED;
+			enemy.damage = levelInfo.LE_DAMAGE;
+			enemy.isMove = true;
+			UISprite sprite = bird.GetComponent<UISprite>();
+			sprite.depth = 150;
+			NGUITools.SetActive(bird, state: false);
+			NGUITools.SetActive(bird, state: true);
 			obj_alarm.SetActive(value: false);
 		});
 	}
 
 	private void GeneratePaperPlane()
 	{
-		float num = 130f;
-		float num2 = 50f;
-		int num3 = UnityEngine.Random.Range(1, 101);
-		int num4 = 0;
+		float stepX = 130f;
+		float waveHeight = 50f;
+		int roll = UnityEngine.Random.Range(1, 101);
+		int difficulty = 0;
 		if (levelInfo.CE_EASY == 0 && levelInfo.CE_MIDDLE == 0 && levelInfo.CE_HARD == 0)
 		{
 			return;
 		}
-		if (num3 <= levelInfo.CE_HARD)
+		if (roll <= levelInfo.CE_HARD)
 		{
-			num4 = 3;
+			difficulty = 3;
 		}
-		else if (num3 <= levelInfo.CE_MIDDLE)
+		else if (roll <= levelInfo.CE_MIDDLE)
 		{
-			num4 = 2;
+			difficulty = 2;
 		}
 		else
 		{
-			num4 = 1;
+			difficulty = 1;
 		}
-		float num5 = UnityEngine.Random.Range(140f, 810f);
-		List<Vector3> list = new List<Vector3>();
+		float startY = UnityEngine.Random.Range(140f, 810f);
+		List<Vector3> path = new List<Vector3>();
 		for (int i = 0; i <= 8; i++)
 		{
-			float num6 = 0f;
-			float num7 = num5;
-			num6 = 540f - num * (float)i;
+			float x = 0f;
+			float y = startY;
+			x = 540f - stepX * (float)i;
 			if (i % 4 == 1)
 			{
-				num7 += num2 * (float)num4;
+				y += waveHeight * (float)difficulty;
 			}
 			else if (i % 4 == 3)
 			{
-				num7 -= num2 * (float)num4;
+				y -= waveHeight * (float)difficulty;
 			}
-			list.Add(new Vector3(num6, num7, 0f));
+			path.Add(new Vector3(x, y, 0f));
 		}
-		GameObject gameObject = poolMrg.PopObject(ObjectPoolMrg.TYPE.PLANE);
-		gameObject.transform.parent = obj_anchor.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = new Vector3(650f, num5, 0f);
-		Enemy_Object component = gameObject.GetComponent<Enemy_Object>();
-		component.damage = levelInfo.CE_DAMAGE;
-		UISprite component2 = gameObject.GetComponent<UISprite>();
-		component2.depth = 160;
-		gameObject.transform.DOLocalPath(list.ToArray(), 6f, PathType.CatmullRom);
-		NGUITools.SetActive(gameObject, state: false);
-		NGUITools.SetActive(gameObject, state: true);
+		GameObject plane = poolMrg.PopObject(ObjectPoolMrg.TYPE.PLANE);
+		plane.transform.parent = obj_anchor.transform;
+		plane.transform.localScale = Vector3.one;
+		plane.transform.localPosition = new Vector3(650f, startY, 0f);
+		Enemy_Object enemy = plane.GetComponent<Enemy_Object>();
+		enemy.damage = levelInfo.CE_DAMAGE;
+		UISprite sprite = plane.GetComponent<UISprite>();
+		sprite.depth = 160;
+		plane.transform.DOLocalPath(path.ToArray(), 6f, PathType.CatmullRom);
+		NGUITools.SetActive(plane, state: false);
+		NGUITools.SetActive(plane, state: true);
 	}
 
 	public void PauseGame()
