@@ -68,17 +68,17 @@ public class Scene_Explore : Scene_Base
 
 	private float min_BackX = -540f;
 
-	private float counterForstart = 5.5f;
+	private float counterForstart = Constants.GameInfo.WAIT_TIME_FOR_START;
 
 	private List<StepBricks> stepBricks = new List<StepBricks>();
 
-	private double moveSpeed = 0.30000001192092896;
+	private double moveSpeed = 0.3f;
 
 	private double baseBrickGap;
 
 	private double BrickGap = 6.5;
 
-	private double BonusGap = 6.599999904632568;
+	private double BonusGap = 6.6f;
 
 	private double BigMountainGap = 1.0;
 
@@ -169,33 +169,30 @@ public class Scene_Explore : Scene_Base
 		obj_alarm.SetActive(false);
 		obj_hp.transform.localPosition = new Vector3(0f, 550f, 0f);
 		label_distance.transform.localPosition = new Vector3(label_distance.transform.localPosition.x, 550f, 0f);
-		Adventure_level adventure_level = GameManager.Get().adventureLevel.Find((Adventure_level obj) => obj.LEVEL == 1);
-		levelInfo = adventure_level;
-		moveSpeed = adventure_level.SPEED;
+		levelInfo = GameManager.Get().adventureLevel.Find((Adventure_level obj) => obj.LEVEL == 1);
+		moveSpeed = levelInfo.SPEED;
 		baseBrickGap = 10.0 * moveSpeed;
-		if (adventure_level.LE_TIME > 0f)
+		if (levelInfo.LE_TIME > 0f)
 		{
-			deltaMadBird = adventure_level.LE_TIME;
+			deltaMadBird = levelInfo.LE_TIME;
 			isMadBirdActive = true;
 		}
 		else
 		{
 			isMadBirdActive = false;
 		}
-		if (adventure_level.CE_DISTANCE > 0)
+		if (levelInfo.CE_DISTANCE > 0)
 		{
 			isPlaneActive = true;
-			PaperPlaneGap = adventure_level.CE_DISTANCE;
+			PaperPlaneGap = levelInfo.CE_DISTANCE;
 			distancePaperPlane = BrickGap + PaperPlaneGap;
 		}
 		else
 		{
 			isPlaneActive = false;
 		}
-		Shop_info shop_info = GameManager.Get().shopInfo.Find((Shop_info obj) => obj.KEY == "HEARTPROBABILITY" && obj.LEVEL == GameManager.Get().tplayer.heartprobability);
-		heart_probability = shop_info.VALUE;
-		Shop_info shop_info2 = GameManager.Get().shopInfo.Find((Shop_info obj) => obj.KEY == "LEAFPROBABILITY" && obj.LEVEL == GameManager.Get().tplayer.leafprobability);
-		leaf_probability = shop_info2.VALUE;
+		heart_probability = GameManager.Get().shopInfo.Find((Shop_info obj) => obj.KEY == "HEARTPROBABILITY" && obj.LEVEL == GameManager.Get().tplayer.heartprobability).VALUE;
+		leaf_probability = GameManager.Get().shopInfo.Find((Shop_info obj) => obj.KEY == "LEAFPROBABILITY" && obj.LEVEL == GameManager.Get().tplayer.leafprobability).VALUE;
 		BrickGap *= moveSpeed;
 		BonusGap *= moveSpeed;
 		PrepareStepBricks();
@@ -265,7 +262,7 @@ public class Scene_Explore : Scene_Base
 				label_distance.text = $"{(int)meters} m";
 			}
 		}
-		distance += moveSpeed * (double)Time.deltaTime;
+		distance += moveSpeed * Time.deltaTime;
 		if (distance >= currentBigMountain && !isMadeBigMountain)
 		{
 			isMadeBigMountain = true;
@@ -312,7 +309,7 @@ public class Scene_Explore : Scene_Base
 			}
 		}
 		isMadeBigMountain = false;
-		som_distance += moveSpeed * (double)Time.deltaTime;
+		som_distance += moveSpeed * Time.deltaTime;
 		if (som_distance - baseBrickGap >= 10.0 && !makeBonusSom)
 		{
 			makeBonusSom = true;
@@ -410,22 +407,21 @@ public class Scene_Explore : Scene_Base
 	{
 		if (distance - baseBrickGap >= levelInfo.LEVELUP_DISTANCE && levelInfo.LEVEL < GameManager.Get().adventureLevel.Count)
 		{
-			Adventure_level adventure_level = GameManager.Get().adventureLevel.Find((Adventure_level obj) => obj.LEVEL == levelInfo.LEVEL + 1);
-			levelInfo = adventure_level;
-			moveSpeed = adventure_level.SPEED;
-			if (adventure_level.LE_TIME > 0f)
+			levelInfo = GameManager.Get().adventureLevel.Find((Adventure_level obj) => obj.LEVEL == levelInfo.LEVEL + 1);
+			moveSpeed = levelInfo.SPEED;
+			if (levelInfo.LE_TIME > 0f)
 			{
-				deltaMadBird = adventure_level.LE_TIME;
+				deltaMadBird = levelInfo.LE_TIME;
 				isMadBirdActive = true;
 			}
 			else
 			{
 				isMadBirdActive = false;
 			}
-			if (adventure_level.CE_DISTANCE > 0)
+			if (levelInfo.CE_DISTANCE > 0)
 			{
 				isPlaneActive = true;
-				PaperPlaneGap = adventure_level.CE_DISTANCE;
+				PaperPlaneGap = levelInfo.CE_DISTANCE;
 				distancePaperPlane = distance + PaperPlaneGap;
 			}
 			else
@@ -492,9 +488,9 @@ public class Scene_Explore : Scene_Base
 			{
 				cells[j] = 1;
 			}
-			StepBricks stepBricks = new StepBricks(cells);
-			stepBricks.damage = levelInfo.B_DAMAGE;
-			this.stepBricks.Add(stepBricks);
+			StepBricks step = new StepBricks(cells);
+			step.damage = levelInfo.B_DAMAGE;
+			stepBricks.Add(step);
 		}
 	}
 
@@ -506,16 +502,15 @@ public class Scene_Explore : Scene_Base
 	private void ReadySom()
 	{
 		Som_info som_info = GameManager.Get().somInfo.Find((Som_info obj) => obj.ID == GameManager.Get().exploer_charID);
-		int index = som_info.INDEX;
 		ExploreSomLevel = som_info.INDEX;
-		GameObject som = UnityEngine.Object.Instantiate(somPool.GetReadySom(index), Vector3.zero, Quaternion.identity);
+		GameObject som = Instantiate(somPool.GetReadySom(som_info.INDEX), Vector3.zero, Quaternion.identity);
 		som.transform.parent = obj_anchor.transform;
 		som.transform.localScale = Vector3.one;
 		som.tag = "Som";
 		som.transform.localPosition = new Vector3(75f, 500f, 0f);
 		mySom = som.GetComponent<OneSomExploer>();
 		mySom.MakeBasketSom(GameManager.Get().exploer_charID);
-		mySom.gravity = new Vector3(0f, 0f - GRAVITY, 0f);
+		mySom.gravity = new Vector3(0f, -GRAVITY, 0f);
 		mySom.transform.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
 	}
 
@@ -534,12 +529,12 @@ public class Scene_Explore : Scene_Base
 				type = MountainMrg.TYPE.MIDDLE;
 			}
 			GameObject mountain = mountainMrg.PopObject(type);
-			if (!(mountain == null))
+			if (mountain != null)
 			{
 				if (type == MountainMrg.TYPE.BIG)
 				{
 					mountain.transform.localPosition = new Vector3(UnityEngine.Random.Range(-300f, 300f), mountain.transform.localPosition.y, 0f);
-					mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.30000001192092896;
+					mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.3f;
 				}
 				else
 				{
@@ -549,25 +544,25 @@ public class Scene_Explore : Scene_Base
 				mountain.GetComponent<Cell_Mountain>().isMove = true;
 			}
 		}
-		mountainMrg.bottom_setA_0.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6000000238418579;
+		mountainMrg.bottom_setA_0.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6f;
 		mountainMrg.bottom_setA_0.GetComponent<Cell_Mountain>().isMove = true;
-		mountainMrg.bottom_setB_0.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6000000238418579;
+		mountainMrg.bottom_setB_0.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6f;
 		mountainMrg.bottom_setB_0.GetComponent<Cell_Mountain>().isMove = true;
-		mountainMrg.bottom_setA_1.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6000000238418579;
+		mountainMrg.bottom_setA_1.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6f;
 		mountainMrg.bottom_setA_1.GetComponent<Cell_Mountain>().isMove = true;
-		mountainMrg.bottom_setB_1.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6000000238418579;
+		mountainMrg.bottom_setB_1.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.6f;
 		mountainMrg.bottom_setB_1.GetComponent<Cell_Mountain>().isMove = true;
 	}
 
 	private void GenerateMountain(MountainMrg.TYPE _type)
 	{
 		GameObject mountain = mountainMrg.PopObject(_type);
-		if (!(mountain == null))
+		if (mountain != null)
 		{
 			if (_type == MountainMrg.TYPE.BIG)
 			{
 				mountain.transform.localPosition = new Vector3(0f, mountain.transform.localPosition.y, 0f);
-				mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.30000001192092896;
+				mountain.GetComponent<Cell_Mountain>().moveSpeed = moveSpeed * 0.3f;
 			}
 			else
 			{
@@ -580,14 +575,13 @@ public class Scene_Explore : Scene_Base
 
 	private void GenerateBricks()
 	{
-		if (this.stepBricks.Count == 0)
+		if (stepBricks.Count == 0)
 		{
 			return;
 		}
-		StepBricks stepBricks = this.stepBricks[0];
-		current = stepBricks;
-		this.stepBricks.RemoveAt(0);
-		int[] bricks = stepBricks.GetBricks();
+		current = stepBricks[0];
+		stepBricks.RemoveAt(0);
+		int[] bricks = current.GetBricks();
 		List<int> openings = new List<int>();
 		for (int i = 0; i < bricks.Length; i++)
 		{
@@ -671,14 +665,12 @@ public class Scene_Explore : Scene_Base
 
 	private void GenerateBonus(ObjectPoolMrg.TYPE _type, bool _isCreat = true, bool _isTop = true)
 	{
-		if (this.stepBricks.Count == 0)
+		if (stepBricks.Count == 0)
 		{
 			return;
 		}
-		StepBricks stepBricks = current;
-		StepBricks stepBricks2 = this.stepBricks[0];
-		float fromY = MidlePositionBetweenBrick(stepBricks);
-		float toY = MidlePositionBetweenBrick(stepBricks2);
+		float fromY = MidlePositionBetweenBrick(current);
+		float toY = MidlePositionBetweenBrick(stepBricks[0]);
 		float bonusY = 0f;
 		if (BonusIndex == 0)
 		{
@@ -735,7 +727,7 @@ public class Scene_Explore : Scene_Base
 					{
 						double som1Chance = 100.0 - (meters / Som_Made_Distance - 1.0) * Reduce_Som1_Probability;
 						int roll = UnityEngine.Random.Range(1, 101);
-						if ((double)roll > som1Chance)
+						if (roll > som1Chance)
 						{
 							int maxLevel = Mathf.Min(4, ExploreSomLevel - Adjust_Level);
 							int level = UnityEngine.Random.Range(2, maxLevel + 1);
@@ -752,8 +744,7 @@ public class Scene_Explore : Scene_Base
 					}
 				}
 			}
-			UISprite sprite = bonus.GetComponent<UISprite>();
-			sprite.depth = 110;
+			bonus.GetComponent<UISprite>().depth = 110;
 			CircleCollider2D coll = bonus.GetComponent<CircleCollider2D>();
 			coll.isTrigger = true;
 			if (Get().isMagnet)
@@ -795,8 +786,7 @@ public class Scene_Explore : Scene_Base
 				openings.Add(i);
 			}
 		}
-		float num = (float)(openings[0] * 96 + (openings[openings.Count - 1] * 96 - openings[0] * 96) * 0.5);
-		return num;
+		return (float)(openings[0] * 96 + (openings[openings.Count - 1] * 96 - openings[0] * 96) * 0.5);
 	}
 
 	private void GenerateMadBird()
@@ -827,8 +817,7 @@ public class Scene_Explore : Scene_Base
 			enemy.moveSpeed = levelInfo.LE_SPEED;
 			enemy.damage = levelInfo.LE_DAMAGE;
 			enemy.isMove = true;
-			UISprite sprite = bird.GetComponent<UISprite>();
-			sprite.depth = 150;
+			bird.GetComponent<UISprite>().depth = 150;
 			NGUITools.SetActive(bird, state: false);
 			NGUITools.SetActive(bird, state: true);
 			obj_alarm.SetActive(value: false);
@@ -863,14 +852,14 @@ public class Scene_Explore : Scene_Base
 		{
 			float x = 0f;
 			float y = startY;
-			x = 540f - stepX * (float)i;
+			x = 540f - stepX * i;
 			if (i % 4 == 1)
 			{
-				y += waveHeight * (float)difficulty;
+				y += waveHeight * difficulty;
 			}
 			else if (i % 4 == 3)
 			{
-				y -= waveHeight * (float)difficulty;
+				y -= waveHeight * difficulty;
 			}
 			path.Add(new Vector3(x, y, 0f));
 		}
@@ -878,10 +867,8 @@ public class Scene_Explore : Scene_Base
 		plane.transform.parent = obj_anchor.transform;
 		plane.transform.localScale = Vector3.one;
 		plane.transform.localPosition = new Vector3(650f, startY, 0f);
-		Enemy_Object enemy = plane.GetComponent<Enemy_Object>();
-		enemy.damage = levelInfo.CE_DAMAGE;
-		UISprite sprite = plane.GetComponent<UISprite>();
-		sprite.depth = 160;
+		plane.GetComponent<Enemy_Object>().damage = levelInfo.CE_DAMAGE;
+		plane.GetComponent<UISprite>().depth = 160;
 		plane.transform.DOLocalPath(path.ToArray(), 6f, PathType.CatmullRom);
 		NGUITools.SetActive(plane, state: false);
 		NGUITools.SetActive(plane, state: true);
@@ -892,7 +879,7 @@ public class Scene_Explore : Scene_Base
 		if (!label_counter.gameObject.activeSelf && mySom.current_state != OneSomExploer.ACTION_TYPE.DEAD)
 		{
 			popup_pause.ShowPopupPause();
-			base.enabled = false;
+			enabled = false;
 			isPauseGame = true;
 		}
 	}
@@ -901,7 +888,7 @@ public class Scene_Explore : Scene_Base
 	{
 		popup_pause.ClosePopupPause();
 		isPauseGame = false;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void ShowScoreBoard()
