@@ -173,25 +173,21 @@ public class Popup_StartItem : MonoBehaviour
 
 	public void CloseProduct()
 	{
-		UITweener[] components = obj_product1.GetComponents<UITweener>();
-		foreach (UITweener val in components)
+		foreach (UITweener tween in obj_product1.GetComponents<UITweener>())
 		{
-			Object.Destroy(val);
+			Object.Destroy(tween);
 		}
-		UITweener[] components2 = obj_product2.GetComponents<UITweener>();
-		foreach (UITweener val2 in components2)
+		foreach (UITweener tween in obj_product2.GetComponents<UITweener>())
 		{
-			Object.Destroy(val2);
+			Object.Destroy(tween);
 		}
-		UITweener[] components3 = obj_product3.GetComponents<UITweener>();
-		foreach (UITweener val3 in components3)
+		foreach (UITweener tween in obj_product3.GetComponents<UITweener>())
 		{
-			Object.Destroy(val3);
+			Object.Destroy(tween);
 		}
-		BoxCollider2D[] componentsInChildren = GetComponentsInChildren<BoxCollider2D>();
-		foreach (BoxCollider2D val4 in componentsInChildren)
+		foreach (BoxCollider2D button in GetComponentsInChildren<BoxCollider2D>())
 		{
-			val4.enabled = false;
+			button.enabled = false;
 		}
 		canBuy = false;
 		obj_asset.transform.DOLocalMoveX(-500f, 1f);
