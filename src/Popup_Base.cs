@@ -7,8 +7,7 @@ using UnityEngine;
 public class Popup_Base : MonoBehaviour, EventListener
 {
 	public delegate void Callback(int result);
-	protected Callback sz;
-	protected Callback CallbackClose { get { return sz; } }
+	protected Callback CallbackClose;
 
 	public virtual void Awake()
 	{
@@ -40,23 +39,23 @@ public class Popup_Base : MonoBehaviour, EventListener
 
         // The callback runs at once, while the slide-out is still playing; OK passes 1 and cancel
         // passes 0.
-        if (sz != null) {
-            sz(1);
+        if (CallbackClose != null) {
+            CallbackClose(1);
         }
 	}
 
 	public virtual void Insert_callback(Callback _callback)
 	{
-		sz = _callback;
+		CallbackClose = _callback;
 	}
 
 	public virtual void OnCancel()
 	{
 		this.Hide();
         AudioController.Play("se_base_btn");
-        if (sz != null)
+        if (CallbackClose != null)
 		{
-			sz(0);
+			CallbackClose(0);
 		}
 	}
 
