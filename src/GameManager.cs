@@ -267,11 +267,11 @@ public class GameManager : EventPublisher
     /// </summary>
     public void Load_UserData()
     {
-        string str = PlayerPrefs.GetString("USER_DATA", string.Empty);
+        string userData = PlayerPrefs.GetString("USER_DATA", string.Empty);
 
-        if (str.Length > 0)
+        if (userData.Length > 0)
         {
-            PlayerState _tmpTPlayer = JsonUtility.FromJson<PlayerState>(str);
+            PlayerState _tmpTPlayer = JsonUtility.FromJson<PlayerState>(userData);
 
             this.tplayer.gold = _tmpTPlayer.gold;
             this.tplayer.leaf = _tmpTPlayer.leaf;
@@ -301,10 +301,10 @@ public class GameManager : EventPublisher
             this.tplayer.myBookInfo = _tmpTPlayer.myBookInfo;
         }
 
-        string str2 = PlayerPrefs.GetString("SOM_DATA", string.Empty);
-        if (str2.Length > 0)
+        string somData = PlayerPrefs.GetString("SOM_DATA", string.Empty);
+        if (somData.Length > 0)
         {
-            Load_SomData(str2);
+            Load_SomData(somData);
         }
 
         // isEventOne must be set before this runs. Only the active event's key is kept and the
@@ -347,11 +347,11 @@ public class GameManager : EventPublisher
     /// <summary>
     /// Appends the soms of a SOM_DATA string to BasketSom.
     /// </summary>
-    public void Load_SomData(string str2)
+    public void Load_SomData(string _data)
     {
         // Each entry is "x,y,z:", so the trailing colon yields a final empty string that the
         // length check skips. A stored entry with fewer than three fields throws.
-        string[] somArray = str2.Split(':');
+        string[] somArray = _data.Split(':');
 
         for (int i = 0; i < somArray.Length; i++)
         {
