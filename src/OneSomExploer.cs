@@ -119,7 +119,7 @@ public class OneSomExploer : MonoBehaviour
                 {
                     velocity = new Vector3(0, Scene_Explore.Get().UP_GRAVITY, 0);
 
-                    CurrentHP -= 100;
+                    CurrentHP -= Constants.GameInfo.BOTTOM_ATTACK;
 
                     AudioController.Play("se_damage");
                     AudioController.Play("se_som_basket_nogoal");
@@ -256,9 +256,9 @@ public class OneSomExploer : MonoBehaviour
 
     public void MakeBasketSom(string _charId)
     {
-        Som_info info = GameManager.Get().somInfo.Find((obj1) =>
+        Som_info info = GameManager.Get().somInfo.Find((obj) =>
         {
-            return obj1.ID == _charId;
+            return obj.ID == _charId;
         });
 
         if (info == null)
@@ -283,7 +283,7 @@ public class OneSomExploer : MonoBehaviour
             {
                 // 블럭부셨을때
                 int damage = _coll.gameObject.GetComponent<Cell_Brick>().damage;
-                damage = damage - (int)((float)damage * reduceBlockDamage);
+                damage = damage - (int)(damage * reduceBlockDamage);
 
                 CurrentHP -= damage;
                 velocity = gravity;
@@ -298,7 +298,7 @@ public class OneSomExploer : MonoBehaviour
             {
                 // 바닥 치면
                 velocity = new Vector3(0, Scene_Explore.Get().UP_GRAVITY, 0);
-                CurrentHP -= 100;
+                CurrentHP -= Constants.GameInfo.BOTTOM_ATTACK;
 
                 AudioController.Play("se_damage");
                 AudioController.Play("se_som_basket_nogoal");
@@ -309,7 +309,7 @@ public class OneSomExploer : MonoBehaviour
             if (_coll.gameObject.tag == "madbird")
             {
                 int damage = _coll.gameObject.GetComponent<Enemy_Object>().damage;
-                CurrentHP -= damage - (int)((float)damage * reduceBirdDamage);
+                CurrentHP -= damage - (int)(damage * reduceBirdDamage);
                 velocity = gravity;
 
                 AudioController.Play("se_damage");
@@ -321,7 +321,7 @@ public class OneSomExploer : MonoBehaviour
             if (_coll.gameObject.tag == "paperair")
             {
                 int damage = _coll.gameObject.GetComponent<Enemy_Object>().damage;
-                CurrentHP -= damage - (int)((float)damage * reducePlaneDamage);
+                CurrentHP -= damage - (int)(damage * reducePlaneDamage);
                 velocity = gravity;
 
                 AudioController.Play("se_damage");
@@ -359,8 +359,7 @@ public class OneSomExploer : MonoBehaviour
 
     public void AddHP(float _hp)
     {
-        float oldHP = CurrentHP;
-        CurrentHP = Mathf.Min(MaxHP, oldHP + _hp);
+        CurrentHP = Mathf.Min(MaxHP, CurrentHP + _hp);
     }
 
     void GotDamage()
