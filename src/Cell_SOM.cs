@@ -83,7 +83,7 @@ public class Cell_SOM : MonoBehaviour
         }
         //기존의 som오브젝트는 사라지는데
         Vector3 TargetPosition = Scene_Tree.Get().obj_basket.transform.localPosition + new Vector3(Random.Range(-50, 50), 0, 0); 
-        GameObject OneSom = Instantiate(Scene_Tree.Get().obj_oneSom, Vector3.one, Quaternion.identity) as GameObject;    
+        GameObject OneSom = Instantiate(Scene_Tree.Get().obj_oneSom, Vector3.one, Quaternion.identity);    
         // Parenting to this cell at local zero puts the fruit on the cell. Reparenting keeps that
         // world position, now in anchor space.
         OneSom.transform.parent = this.transform;
@@ -111,7 +111,7 @@ public class Cell_SOM : MonoBehaviour
                 Scene_Tree.Get().current_som++;
                 // With capacity 10: 5 gives 0.5 and pulses the 1st and 2nd sprites; 10 gives 1 and
                 // pulses only the 3rd.
-                float Persent = (float)Scene_Tree.Get().current_som / (float)GameManager.Get().tplayer.GetMaxBasketCapacity;
+                float Persent = (float)Scene_Tree.Get().current_som / GameManager.Get().tplayer.GetMaxBasketCapacity;
                 List<GameObject> sprites = new List<GameObject>();
                 if (Persent > 0 && Persent < 1)
                 {

@@ -71,7 +71,7 @@ public class ObjectPoolMrg : MonoBehaviour
         }
 
         for (int i=0; i<_max; i++) {
-            GameObject obj = GameObject.Instantiate(objOrg, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject obj = GameObject.Instantiate(objOrg, Vector3.zero, Quaternion.identity);
             obj.transform.parent = this.transform;
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = Vector3.zero;

@@ -221,7 +221,7 @@ public class OneBasketSom : MonoBehaviour {
 			Tweener tween = sprite_char.gameObject.transform.DOScale( new Vector3( 0.9f, 0.9f, 0.9f ), 1f );
 			tween.ChangeValues( Vector3.one * 0.9f, Vector3.one );
 
-			GameObject poop = Instantiate( sprite_poop.gameObject, Vector3.zero, Quaternion.identity ) as GameObject;
+			GameObject poop = Instantiate( sprite_poop.gameObject, Vector3.zero, Quaternion.identity );
 			poop.transform.parent = this.transform;
 			poop.transform.localScale = Vector3.one;
 			float xpos = (float)(sprite_char.width*0.5);
@@ -259,7 +259,7 @@ public class OneBasketSom : MonoBehaviour {
 		}
 
 
-		GameObject fx_obj = Instantiate( Scene_Basket.Get().Fx_merge.gameObject, Vector3.zero, Quaternion.identity ) as GameObject;
+		GameObject fx_obj = Instantiate( Scene_Basket.Get().Fx_merge.gameObject, Vector3.zero, Quaternion.identity );
 		fx_obj.transform.parent = this.transform;
 		fx_obj.transform.localScale = Vector3.one;
 		fx_obj.transform.localPosition = Vector3.zero;
@@ -303,10 +303,10 @@ public class OneBasketSom : MonoBehaviour {
 		deltaRecoverTime = baseInfo.RECOVER_TIME;
 		state = STATE.RECOVER;
 
-		GameObject recover = Instantiate(Scene_Basket.Get().obj_recoverTime.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject recover = Instantiate(Scene_Basket.Get().obj_recoverTime.gameObject, Vector3.zero, Quaternion.identity);
 		recover.transform.parent = this.transform;
 		recover.transform.localScale = Vector3.one;
-		recover.transform.localPosition = new Vector3((float)(sprite_char.width / 2), (float)(sprite_char.height / 2), 0f);
+		recover.transform.localPosition = new Vector3(sprite_char.width / 2, sprite_char.height / 2, 0f);
 
 		obj_recover = recover;
 		label_counter = recover.GetComponentInChildren<UILabel>();
@@ -331,10 +331,10 @@ public class OneBasketSom : MonoBehaviour {
 		deltaRecoverTime = _recoverTime;
 		state = STATE.RECOVER;
 
-		GameObject recover = Instantiate(Scene_Basket.Get().obj_recoverTime.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject recover = Instantiate(Scene_Basket.Get().obj_recoverTime.gameObject, Vector3.zero, Quaternion.identity);
 		recover.transform.parent = this.transform;
 		recover.transform.localScale = Vector3.one;
-		recover.transform.localPosition = new Vector3((float)(sprite_char.width / 2), (float)(sprite_char.height / 2), 0f);
+		recover.transform.localPosition = new Vector3(sprite_char.width / 2, sprite_char.height / 2, 0f);
 		
 		obj_recover = recover;
 		label_counter = recover.GetComponentInChildren<UILabel>();
@@ -380,7 +380,7 @@ public class OneBasketSom : MonoBehaviour {
 
 	private void FreeMove()
 	{
-		int dir = (int)Random.Range(0, 4);
+		int dir = Random.Range(0, 4);
 		Vector3 desPos = Vector3.zero;
 		Vector3 curPos = transform.localPosition;
 		

@@ -127,7 +127,7 @@ public class Scene_Basket : Scene_Base
 
 		foreach( OneBasketSom one in GameManager.Get().tplayer.BasketSom )
 		{
-			GameObject oneSom	= GameObject.Instantiate( obj_OneSom, Vector3.zero, Quaternion.identity ) as GameObject;
+			GameObject oneSom	= GameObject.Instantiate( obj_OneSom, Vector3.zero, Quaternion.identity );
 			oneSom.transform.parent			= obj_anchor.transform;
 			oneSom.transform.localScale		= Vector3.one;
 			oneSom.transform.localPosition	= new Vector3( Random.Range( 50f, 400f ), Random.Range( 50f, 900f ), 0 );
@@ -164,7 +164,7 @@ public class Scene_Basket : Scene_Base
 
 	public void AddBasketSom( OneBasketSom _som )
 	{
-		GameObject oneSom							= Instantiate( obj_OneSom, Vector3.zero, Quaternion.identity ) as GameObject;
+		GameObject oneSom							= Instantiate( obj_OneSom, Vector3.zero, Quaternion.identity );
 		oneSom.transform.parent						= obj_anchor.transform;
 		oneSom.transform.localScale					= Vector3.one;
 		oneSom.transform.localPosition				= new Vector3( Random.Range( 50f, 400f ), Random.Range( 50f, 900f ), 0 );
@@ -379,7 +379,7 @@ public class Scene_Basket : Scene_Base
 
 	void ActionSunShine( GameObject _obj, float _time )
 	{
-		TweenAlpha tween	= _obj.GetComponent<TweenAlpha>() as TweenAlpha;
+		TweenAlpha tween	= _obj.GetComponent<TweenAlpha>();
 
 		float to			= 0;
 		float from			= 0.4f;
@@ -469,7 +469,7 @@ public class Scene_Basket : Scene_Base
 			OneBasketSom one	= lst[0];
 			OneBasketSom two	= lst[1];
 
-			GameObject tmp		= GameObject.Instantiate( obj_tutorial, Vector3.zero, Quaternion.identity ) as GameObject;
+			GameObject tmp		= GameObject.Instantiate( obj_tutorial, Vector3.zero, Quaternion.identity );
 			tmp.transform.parent		= obj_anchor.transform;
 			tmp.transform.localScale	= Vector3.one;
 			tmp.transform.localPosition	= one.transform.localPosition;

@@ -129,7 +129,7 @@ public class Scene_Tree : Scene_Base
 
         
         // e.g. 3/10 = 0.3 shows only the 1st sprite; 10/10 shows only the 3rd.
-        float Persent = (float)current_som / (float)GameManager.Get().tplayer.GetMaxBasketCapacity;
+        float Persent = (float)current_som / GameManager.Get().tplayer.GetMaxBasketCapacity;
         Utility.SetActive(sprite_som_1st, (0 < Persent && Persent < 1));
         Utility.SetActive(sprite_som_2nd, (0.5f <= Persent && Persent < 1));
         Utility.SetActive(sprite_som_3rd, (1 <= Persent));
