@@ -197,17 +197,17 @@ public class GooglePlayServiceManager : MonoBehaviour {
 	{
 		isProcessing = true;
 		loadedData = null;
-		string m_saveFileName	= string.Empty;
+		string saveFileName	= string.Empty;
 		if (_type == SAVE_TYPE.PLAYER_DATA)
 		{
-			m_saveFileName		= PlayerData;
+			saveFileName		= PlayerData;
 		}
 		else
 		{
-			m_saveFileName		= SomData;
+			saveFileName		= SomData;
 		}
 
-		((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveFileName, DataSource.ReadCacheOrNetwork,
+		((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(saveFileName, DataSource.ReadCacheOrNetwork,
 			ConflictResolutionStrategy.UseLongestPlaytime,OnFileOpenToLoad);
 		while (isProcessing) { yield return null; }
 		loadAction.Invoke(loadedData);
@@ -216,21 +216,21 @@ public class GooglePlayServiceManager : MonoBehaviour {
 
 	public void SaveToCloud(string dataToSave, SAVE_TYPE _type)
 	{
-		string m_saveFileName	= string.Empty;
+		string saveFileName	= string.Empty;
 		if (_type == SAVE_TYPE.PLAYER_DATA)
 		{
-			m_saveFileName		= PlayerData;
+			saveFileName		= PlayerData;
 		}
 		else
 		{
-			m_saveFileName		= SomData;
+			saveFileName		= SomData;
 		}
 
 		if (Social.localUser.authenticated == true)
 		{
 			loadedData = dataToSave;
 			isProcessing = true;
-			((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveFileName, DataSource.ReadCacheOrNetwork,
+			((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(saveFileName, DataSource.ReadCacheOrNetwork,
 				ConflictResolutionStrategy.UseLongestPlaytime,OnFileOpenToSave);
 		}
 		else

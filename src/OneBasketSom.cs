@@ -135,7 +135,6 @@ public class OneBasketSom : MonoBehaviour {
 		sprite_char.MakePixelPerfect();
 		BoxCollider2D boxCol = GetComponent<BoxCollider2D>();
 		boxCol.size = new Vector3(sprite_char.width * 0.6f, sprite_char.height * 0.6f);
-		string OSN = char_value < 10 ? "character_0" + char_value.ToString() : "character_" + char_value.ToString();
 		Som_info info = GameManager.Get().somInfo.Find(
 			(Som_info obj) => {
 				return obj.INDEX == char_value;

@@ -46,9 +46,9 @@ public class Panel_Box : MonoBehaviour
 		AdColony.Ads.Configure(AppID, appOptions, ZoneID);
 		
 		//called when a rewarded ad has successfully been shown, provides name, and two parameters: 1) a bool value, True if the user viewed the full ad and False otherwise, and 2) amount rewarded as specified in the client-side Zone UI
-		AdColony.Ads.OnRewardGranted += onRewardGranted = (string arg1, bool arg2, string arg3, int arg4) =>
+		AdColony.Ads.OnRewardGranted += onRewardGranted = (string zoneId, bool success, string rewardName, int amount) =>
 		{
-			if ( arg2 == true)
+			if ( success == true)
 			{
 				// 열어있는 무료 상자를 열어주고 현재시간을 마지막 무료상자 연 시간으로 만든다
 				PaperBox(false);

@@ -32,8 +32,7 @@ public class Popup_Book : Popup_Base
 	{
 		sprite_main_char.spriteName = "1@256";
 		current_page = 1;
-		float tt = (float)GameManager.Get().somInfo.Count / 8;
-		max_page = Mathf.CeilToInt(tt);
+		max_page = Mathf.CeilToInt((float)GameManager.Get().somInfo.Count / 8);
 
 		ShowDetailSom(1);
 		Refresh();

@@ -37,11 +37,11 @@ public class Popup_ScoreBoard : MonoBehaviour
         AdColony.Ads.Configure(AppID, appOptions, zoneIds);
 
         // 보상형 게시가 끝났을 경우.
-        AdColony.Ads.OnRewardGranted += onRewardGranted = (string arg1, bool arg2, string arg3, int arg4) =>
+        AdColony.Ads.OnRewardGranted += onRewardGranted = (string zoneId, bool success, string rewardName, int amount) =>
         {
             isAlreadyOpenAD = false;
 
-            if (arg2)
+            if (success)
             {
                 MultipleRewardForAD();
             }

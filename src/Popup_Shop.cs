@@ -77,10 +77,10 @@ public class Popup_shop : Popup_Base
 		// Configure AdColony in your launch handler
 		string[] all_zone_ids = { ZoneID };
 		AdColony.Ads.Configure(AppID, options, all_zone_ids);
-		AdColony.Ads.OnRewardGranted += onRewardGranted = (string arg1, bool arg2, string arg3, int arg4) =>
+		AdColony.Ads.OnRewardGranted += onRewardGranted = (string zoneId, bool success, string rewardName, int amount) =>
 		{
 			isAlreadyOpenAD = false;
-			if (arg2)
+			if (success)
 			{
 				GameManager.Get().tplayer.AddLeaf(1);
 

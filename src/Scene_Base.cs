@@ -22,8 +22,8 @@ public class Scene_Base : MonoBehaviour, EventListener
         Application.runInBackground = true;
 
 		//tease Scene
-		TweenAlpha teasenAlpha = TweenAlpha.Begin(this.gameObject, 0.2f, 1);
-		teasenAlpha.from = 0;
+		TweenAlpha tweenAlpha = TweenAlpha.Begin(this.gameObject, 0.2f, 1);
+		tweenAlpha.from = 0;
 		TweenScale tweenScale = TweenScale.Begin(this.gameObject, 0.2f, Vector3.one);
 		tweenScale.from = Vector3.zero;
 

@@ -46,11 +46,11 @@ public class Scene_Tree : Scene_Base
     {
         GameManager.Get().HandleSceneEntered(this);
         
-        Shop_info find = GameManager.Get().shopInfo.Find(obj => obj.KEY == "MAKESOM" && obj.LEVEL == GameManager.Get().tplayer.makesom); 
+        Shop_info makeSomInfo = GameManager.Get().shopInfo.Find(obj => obj.KEY == "MAKESOM" && obj.LEVEL == GameManager.Get().tplayer.makesom); 
         // The first fruit takes the full growth period for the current makesom level.
-        deltaTime = find.VALUE;               //레벨에 따른 소생성시간
-        Shop_info find2 = GameManager.Get().shopInfo.Find(obj => obj.KEY == "TREELEVEL" && obj.LEVEL == GameManager.Get().tplayer.treelevel);
-        som_amount = (int)find2.VALUE;     //레벨에 따른 나뭇가지 갯수 
+        deltaTime = makeSomInfo.VALUE;               //레벨에 따른 소생성시간
+        Shop_info treeInfo = GameManager.Get().shopInfo.Find(obj => obj.KEY == "TREELEVEL" && obj.LEVEL == GameManager.Get().tplayer.treelevel);
+        som_amount = (int)treeInfo.VALUE;     //레벨에 따른 나뭇가지 갯수 
         somTreeMrg.CheckTreeBranch(GameManager.Get().tplayer.treelevel);
         // Must follow the som_amount assignment, which it uses as the cap.
         CheckPlayOtherSceneTime();
@@ -169,8 +169,8 @@ public class Scene_Tree : Scene_Base
     /// </summary>
     public void UpGradeTree()
     {
-        Shop_info find2 = GameManager.Get().shopInfo.Find(obj => obj.KEY == "TREELEVEL" && obj.LEVEL == GameManager.Get().tplayer.treelevel);
-        som_amount = (int)find2.VALUE;
+        Shop_info treeInfo = GameManager.Get().shopInfo.Find(obj => obj.KEY == "TREELEVEL" && obj.LEVEL == GameManager.Get().tplayer.treelevel);
+        som_amount = (int)treeInfo.VALUE;
         somTreeMrg.CheckTreeBranch(GameManager.Get().tplayer.treelevel);
     }
 
@@ -200,8 +200,8 @@ public class Scene_Tree : Scene_Base
 
     private float GetCreateSomTime()
     {
-        Shop_info find = GameManager.Get().shopInfo.Find(obj => obj.KEY == "MAKESOM" && obj.LEVEL == GameManager.Get().tplayer.makesom);
-        return find.VALUE;  
+        Shop_info makeSomInfo = GameManager.Get().shopInfo.Find(obj => obj.KEY == "MAKESOM" && obj.LEVEL == GameManager.Get().tplayer.makesom);
+        return makeSomInfo.VALUE;  
     }
     private void CheckPlayOtherSceneTime()
     {
