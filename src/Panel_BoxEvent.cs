@@ -158,75 +158,75 @@ public class Panel_BoxEvent : MonoBehaviour
 
             if (_rand < 10)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(8, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(8, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[8] = true;
                 randomSom.Add(8);
             }
             else if (_rand < 25)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(7, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(7, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[7] = true;
                 randomSom.Add(7);
             }
             else if (_rand < 45)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(6, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(6, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[6] = true;
                 randomSom.Add(6);
             }
             else if (_rand < 90)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(5, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(5, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[5] = true;
                 randomSom.Add(5);
             }
             else
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(4, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(4, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[4] = true;
                 randomSom.Add(4);
@@ -263,105 +263,105 @@ public class Panel_BoxEvent : MonoBehaviour
 
             if (_rand < 3)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(14, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(14, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[14] = true;
                 randomSom.Add(14);
             }
             else if (_rand < 8)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(13, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(13, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[13] = true;
                 randomSom.Add(13);
             }
             else if (_rand < 15)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(12, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(12, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[12] = true;
                 randomSom.Add(12);
             }
             else if (_rand < 30)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(11, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(11, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[11] = true;
                 randomSom.Add(11);
             }
             else if (_rand < 50)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(10, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(10, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[10] = true;
                 randomSom.Add(10);
             }
             else if (_rand < 90)
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(9, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(9, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[9] = true;
                 randomSom.Add(9);
             }
             else
             {
-                OneBasketSom onebasketSom2 = new OneBasketSom();
-                onebasketSom2.MakeBasketSom(8, OneBasketSom.STATE.WORKING, true);
+                OneBasketSom tempSom = new OneBasketSom();
+                tempSom.MakeBasketSom(8, OneBasketSom.STATE.WORKING, true);
                 if (Application.loadedLevelName == "Scene_Basket")
                 {
-                    getBasketSom.Add(onebasketSom2);
+                    getBasketSom.Add(tempSom);
                 }
                 else
                 {
-                    GameManager.Get().tplayer.BasketSom.Add(onebasketSom2);
+                    GameManager.Get().tplayer.BasketSom.Add(tempSom);
                 }
                 GameManager.Get().tplayer.myBookInfo[8] = true;
                 randomSom.Add(8);
